@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public class StoreKitEventListener : MonoBehaviour 
+{
+	/// <summary>
+	/// Declared but never read or written in this class.
+	/// </summary>
+	private float lastAlertShowTime;
+}
