@@ -1,0 +1,144 @@
+// The host plays the engine's part: it loads the scenes the builders make, runs frames of 1/30 s and turns
+// typed commands into touches, keys, dialog answers and screen changes.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public class GameHost
+{
+	public const float FrameTime = 1f / 30f;
+
+	static readonly string[] s_substateFields = { "m_currentMenuState", "m_menuSubstate" };
+
+	/// <summary>Starts p_scene on a fresh install; p_beforeStart may set up saved prefs first.</summary>
+	public GameHost(string p_scene = Scenes.Boot, Action p_beforeStart = null)
+	{
+		Engine.Reset();
+		MobileNativeDialog.CloseAll();
+		Scenes.RegisterAll();
+		if (p_beforeStart != null) p_beforeStart();
+		Engine.LoadScene(p_scene);
+	}
+
+	public bool Quit { get { return Engine.QuitRequested; } }
+
+	public void Frame() { Engine.Frame(FrameTime); }
+
+	public void Wait(float p_seconds)
+	{
+		int frames = (int)Math.Round(p_seconds / FrameTime);
+		for (int i = 0; i < frames && !Quit; i++) Frame();
+	}
+
+	/// <summary>Runs one typed command; returns false for one it does not know.</summary>
+	public bool Execute(string p_line)
+	{
+		string[] a = p_line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0 || a[0].StartsWith("#")) return true;
+		switch (a[0] + "/" + (a.Length - 1))
+		{
+		case "wait/1": Wait(Number(a[1])); return true;
+		case "tap/1": Finger(a[1], true, true); return true;
+		case "down/1": Finger(a[1], true, false); return true;
+		case "up/1": Finger(a[1], false, true); return true;
+		case "touch/2": Tap(new Vector2(Number(a[1]), Number(a[2])), 1); return true;
+		case "touch/3": Tap(new Vector2(Number(a[1]), Number(a[2])), (int)Number(a[3])); return true;
+		case "swipe/4": Swipe(new Vector2(Number(a[1]), Number(a[2])), new Vector2(Number(a[3]), Number(a[4]))); return true;
+		case "key/1": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); Frame(); return true;
+		case "dialog/1":
+			if (!MobileNativeDialog.Answer(a[1] == "yes" ? MNDialogResult.YES : MNDialogResult.NO)) Engine.Log("no dialog is open");
+			Frame();
+			return true;
+		case "screen/2": Screen.width = (int)Number(a[1]); Screen.height = (int)Number(a[2]); Frame(); return true;
+		case "focus/1": Engine.ApplicationPause(a[1] == "off"); Frame(); return true;
+		case "show/0": Engine.Log(Show()); return true;
+		case "prefs/0": Engine.Log(string.Join(Environment.NewLine, PlayerPrefs.All.Select(p => p.Key + " = " + p.Value))); return true;
+		}
+		Engine.Log("unknown command: " + p_line.Trim());
+		return false;
+	}
+
+	static float Number(string p_text) { return float.Parse(p_text, CultureInfo.InvariantCulture); }
+
+	/// <summary>Where the named active object is on screen: the centre of its collider, else its position.</summary>
+	public static Vector2? ScreenPointOf(string p_name)
+	{
+		GameObject go = GameObject.Find(p_name);
+		if (go == null || Camera.main == null) return null;
+		Vector3 world = go.collider != null ? go.collider.bounds.center : go.transform.position;
+		Vector3 p = Camera.main.WorldToScreenPoint(world);
+		return new Vector2(p.x, p.y);
+	}
+
+	Vector2 m_heldAt;
+
+	void Finger(string p_name, bool p_down, bool p_up)
+	{
+		Vector2 position = m_heldAt;
+		if (p_down)
+		{
+			Vector2? p = ScreenPointOf(p_name);
+			if (p == null) { Engine.Log("not on screen: " + p_name); return; }
+			position = m_heldAt = p.Value;
+			Input.SetTouches(new Touch(0, position, TouchPhase.Began, 1));
+			Frame();
+			Input.SetTouches(new Touch(0, position, TouchPhase.Stationary, 1));
+		}
+		if (p_up)
+		{
+			Input.SetTouches(new Touch(0, position, TouchPhase.Ended, 1));
+			Frame();
+			Input.SetTouches();
+		}
+	}
+
+	void Tap(Vector2 p_position, int p_taps)
+	{
+		Input.SetTouches(new Touch(0, p_position, TouchPhase.Began, p_taps));
+		Frame();
+		Input.SetTouches(new Touch(0, p_position, TouchPhase.Ended, p_taps));
+		Frame();
+		Input.SetTouches();
+	}
+
+	void Swipe(Vector2 p_from, Vector2 p_to)
+	{
+		Input.SetTouches(new Touch(0, p_from, TouchPhase.Began, 1));
+		Frame();
+		Input.SetTouches(new Touch(0, p_to, TouchPhase.Moved, 1));
+		Frame();
+		Input.SetTouches(new Touch(0, p_to, TouchPhase.Ended, 1));
+		Frame();
+		Input.SetTouches();
+	}
+
+	/// <summary>The screen as text: scene, fade, substate, active texts, buttons and playing sounds.</summary>
+	public static string Show()
+	{
+		List<string> lines = new List<string>();
+		lines.Add("scene: " + Engine.LoadedScene);
+		if (iTween.CameraFadeAmount >= 0) lines.Add("fade: " + iTween.CameraFadeAmount.ToString("F2", CultureInfo.InvariantCulture));
+		List<GameObject> active = Engine.Objects.Where(go => go.activeInHierarchy).ToList();
+		foreach (GameObject go in active)
+			foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+				foreach (string field in s_substateFields)
+				{
+					FieldInfo f = b.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (f != null) lines.Add("substate: " + f.GetValue(b));
+				}
+		foreach (GameObject go in active)
+		{
+			tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
+			if (text != null) lines.Add("text " + go.name + ": " + text.text);
+		}
+		IEnumerable<string> buttons = PadUIControl.mInstance != null
+			? PadUIControl.ActiveButtons.Select(b => b.m_button.name)
+			: active.Where(go => go.collider != null && go.collider.enabled).Select(go => go.name);
+		lines.Add("buttons: " + string.Join(", ", buttons));
+		lines.Add("playing: " + string.Join(", ", active.Where(go => go.GetComponents<AudioSource>().Any(s => s.isPlaying)).Select(go => go.name)));
+		return string.Join(Environment.NewLine, lines);
+	}
+}

@@ -1,0 +1,150 @@
+// Stand-in for Unity's engine services: time, saved prefs, the application, input, screen and assets.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float time { get; private set; }
+		public static float deltaTime { get; internal set; }
+		public static float realtimeSinceStartup { get; private set; }
+		public static int frameCount { get; private set; }
+		public static float timeScale = 1;
+
+		internal static void Advance(float p_seconds)
+		{
+			frameCount++;
+			deltaTime = p_seconds * timeScale;
+			time += deltaTime;
+			realtimeSinceStartup += p_seconds;
+		}
+
+		internal static void Restart()
+		{
+			time = deltaTime = realtimeSinceStartup = 0;
+			frameCount = 0;
+			timeScale = 1;
+		}
+	}
+
+	/// <summary>A real key/value store, kept in memory for the run.</summary>
+	public static class PlayerPrefs
+	{
+		static readonly SortedDictionary<string, int> s_ints = new SortedDictionary<string, int>();
+
+		public static int GetInt(string p_key, int p_default = 0)
+		{
+			int value;
+			return s_ints.TryGetValue(p_key, out value) ? value : p_default;
+		}
+		public static void SetInt(string p_key, int p_value) { s_ints[p_key] = p_value; }
+		public static bool HasKey(string p_key) { return s_ints.ContainsKey(p_key); }
+		public static void DeleteKey(string p_key) { s_ints.Remove(p_key); }
+		public static void DeleteAll() { s_ints.Clear(); }
+		public static IDictionary<string, int> All { get { return new SortedDictionary<string, int>(s_ints); } }
+	}
+
+	public enum SystemLanguage { English, French, Italian, German, Spanish, Dutch, Turkish, Portuguese, Polish, Unknown }
+
+	public static class Application
+	{
+		public static int targetFrameRate = -1;
+		/// <summary>Set by the host before start, as the device's language is.</summary>
+		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		public static bool isPlaying { get { return true; } }
+		public static string loadedLevelName { get { return Engine.LoadedScene; } }
+
+		public static void LoadLevel(string p_name) { Engine.RequestLoad(p_name, null); }
+
+		public static AsyncOperation LoadLevelAsync(string p_name)
+		{
+			AsyncOperation operation = new AsyncOperation();
+			Engine.RequestLoad(p_name, operation);
+			return operation;
+		}
+
+		public static void OpenURL(string p_url) { Engine.Log("open URL: " + p_url); }
+
+		public static void Quit()
+		{
+			Engine.Log("quit");
+			Engine.QuitRequested = true;
+		}
+	}
+
+	public static class QualitySettings
+	{
+		public static int currentLevel;
+		public static void SetQualityLevel(int p_level) { currentLevel = p_level; }
+	}
+
+	public static class Resources
+	{
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_isDone = true }; }
+	}
+
+	public static class Debug
+	{
+		public static void Log(object p_message) { Engine.Log("log: " + p_message); }
+	}
+
+	public static class Screen
+	{
+		public static int width = 480;
+		public static int height = 800;
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public enum KeyCode { None, Escape, Space, Return, LeftArrow, RightArrow, UpArrow, DownArrow }
+
+	public struct Touch
+	{
+		public Touch(int p_fingerId, Vector2 p_position, TouchPhase p_phase, int p_tapCount)
+		{
+			fingerId = p_fingerId;
+			position = p_position;
+			phase = p_phase;
+			tapCount = p_tapCount;
+		}
+
+		public int fingerId { get; private set; }
+		public Vector2 position { get; private set; }
+		public TouchPhase phase { get; private set; }
+		public int tapCount { get; private set; }
+	}
+
+	/// <summary>Touches and keys are set by the host for each frame.</summary>
+	public static class Input
+	{
+		static Touch[] s_touches = new Touch[0];
+		static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
+
+		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
+		public static int touchCount { get { return s_touches.Length; } }
+		public static Touch GetTouch(int p_index) { return s_touches[p_index]; }
+		public static bool GetKeyDown(KeyCode p_key) { return s_keysDown.Contains(p_key); }
+
+		public static void SetTouches(params Touch[] p_touches) { s_touches = p_touches; }
+		public static void PressKey(KeyCode p_key) { s_keysDown.Add(p_key); }
+
+		internal static void EndFrame() { s_keysDown.Clear(); }
+		internal static void Clear() { s_touches = new Touch[0]; s_keysDown.Clear(); }
+	}
+
+	public class TextAsset : Object
+	{
+		public TextAsset(string p_text) { text = p_text; }
+		public string text { get; private set; }
+		public override string ToString() { return text; }
+	}
+
+	public class Texture : Object { }
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int p_width, int p_height) { }
+		public void SetPixel(int p_x, int p_y, Color p_color) { }
+		public void Apply() { }
+	}
+}

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the host's scenes on a fresh install and keeps what the stand-ins print.</summary>
+public abstract class HostTest : IDisposable
+{
+	readonly StringWriter m_log = new StringWriter();
+	protected GameHost m_host;
+
+	protected HostTest()
+	{
+		Engine.Output = m_log;
+		Application.systemLanguage = SystemLanguage.English;
+		Screen.width = 480;
+		Screen.height = 800;
+	}
+
+	protected GameHost Start(string p_scene = Scenes.Boot, Action p_beforeStart = null)
+	{
+		return m_host = new GameHost(p_scene, p_beforeStart);
+	}
+
+	protected string Log { get { return m_log.ToString(); } }
+
+	protected int Count(string p_text)
+	{
+		return Log.Split(new[] { p_text }, StringSplitOptions.None).Length - 1;
+	}
+
+	protected static GameObject Find(string p_name)
+	{
+		return Engine.Objects.First(go => go.name == p_name);
+	}
+
+	public void Dispose() { Engine.Output = Console.Out; }
+}
