@@ -115,6 +115,20 @@ public class GameHost
 		Input.SetTouches();
 	}
 
+	/// <summary>A button with what its children show: their texts, and "locked" under an active lock cover.</summary>
+	static string Describe(GameObject p_button)
+	{
+		List<string> parts = new List<string>();
+		foreach (Transform child in p_button.transform)
+		{
+			if (!child.gameObject.activeSelf) continue;
+			tk2dTextMesh text = child.gameObject.GetComponent<tk2dTextMesh>();
+			if (text != null) parts.Add(text.text);
+			if (child.name == "lockedCover") parts.Add("locked");
+		}
+		return parts.Count == 0 ? p_button.name : p_button.name + " (" + string.Join(" ", parts) + ")";
+	}
+
 	/// <summary>The screen as text: scene, fade, substate, active texts, buttons and playing sounds.</summary>
 	public static string Show()
 	{
@@ -129,15 +143,16 @@ public class GameHost
 					FieldInfo f = b.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (f != null) lines.Add("substate: " + f.GetValue(b));
 				}
+		IEnumerable<GameObject> buttons = PadUIControl.mInstance != null
+			? PadUIControl.ActiveButtons.Select(b => b.m_button)
+			: active.Where(go => go.collider != null && go.collider.enabled);
 		foreach (GameObject go in active)
 		{
 			tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
-			if (text != null) lines.Add("text " + go.name + ": " + text.text);
+			if (text != null && !buttons.Contains(go.transform.parent != null ? go.transform.parent.gameObject : null))
+				lines.Add("text " + go.name + ": " + text.text);
 		}
-		IEnumerable<string> buttons = PadUIControl.mInstance != null
-			? PadUIControl.ActiveButtons.Select(b => b.m_button.name)
-			: active.Where(go => go.collider != null && go.collider.enabled).Select(go => go.name);
-		lines.Add("buttons: " + string.Join(", ", buttons));
+		lines.Add("buttons: " + string.Join(", ", buttons.Select(Describe)));
 		lines.Add("playing: " + string.Join(", ", active.Where(go => go.GetComponents<AudioSource>().Any(s => s.isPlaying)).Select(go => go.name)));
 		return string.Join(Environment.NewLine, lines);
 	}

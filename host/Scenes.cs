@@ -1,23 +1,26 @@
 // The scene builders: what each Unity scene holds, as far as the scripts imply it. Public, so the tests use
 // the very same wiring as the host.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public const string Boot = "IntroScene";
 	public const string Loading = "LoadingScene";
 	public const string Menu = "MenuSceneNew_v2";
 	public const string Gameplay = "GameplayScene_v2";
+	public const string LegacyMenu = "MenuScene";
 
 	public static void RegisterAll()
 	{
 		Engine.RegisterScene(Boot, BuildIntro);
 		Engine.RegisterScene(Loading, BuildLoading);
-		// Brought in by the menu and gameplay issues; until then they load empty.
-		Engine.RegisterScene(Menu, null);
+		Engine.RegisterScene(Menu, BuildMenu);
+		Engine.RegisterScene(LegacyMenu, BuildLegacyMenu);
+		// Brought in by the gameplay issue; until then it loads empty.
 		Engine.RegisterScene(Gameplay, null);
 	}
 

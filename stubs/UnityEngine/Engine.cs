@@ -315,7 +315,8 @@ namespace UnityEngine
 
 		bool Ready()
 		{
-			if (m_wait == null) return m_stepFrame != Time.frameCount;
+			if (m_stepFrame == Time.frameCount) return false;
+			if (m_wait == null) return true;
 			if (m_wait is WaitForSeconds) return Time.time >= m_resumeTime;
 			if (m_wait is Coroutine) return ((Coroutine)m_wait).m_done;
 			if (m_wait is AsyncOperation) return ((AsyncOperation)m_wait).isDone;
