@@ -53,7 +53,7 @@ public class GameHost
 			Frame();
 			return true;
 		case "screen/2": Screen.width = (int)Number(a[1]); Screen.height = (int)Number(a[2]); Frame(); return true;
-		case "focus/1": Engine.ApplicationPause(a[1] == "off"); Frame(); return true;
+		case "focus/1": Focus(a[1] == "on"); return true;
 		case "show/0": Engine.Log(Show()); return true;
 		case "prefs/0": Engine.Log(string.Join(Environment.NewLine, PlayerPrefs.All.Select(p => p.Key + " = " + p.Value))); return true;
 		}
@@ -95,6 +95,15 @@ public class GameHost
 		}
 	}
 
+	/// <summary>Going to the background cancels a finger that is down, as the device does.</summary>
+	void Focus(bool p_on)
+	{
+		Engine.ApplicationPause(!p_on);
+		if (!p_on && Input.touchCount > 0) Input.SetTouches(new Touch(0, m_heldAt, TouchPhase.Canceled, 1));
+		Frame();
+		Input.SetTouches();
+	}
+
 	void Tap(Vector2 p_position, int p_taps)
 	{
 		Input.SetTouches(new Touch(0, p_position, TouchPhase.Began, p_taps));
@@ -113,6 +122,13 @@ public class GameHost
 		Input.SetTouches(new Touch(0, p_to, TouchPhase.Ended, 1));
 		Frame();
 		Input.SetTouches();
+	}
+
+	/// <summary>A button squashed to nothing (scaled off) is not on screen.</summary>
+	static bool Visible(GameObject p_button)
+	{
+		Vector3 scale = p_button.transform.lossyScale;
+		return scale.x != 0 && scale.y != 0;
 	}
 
 	/// <summary>A button with what its children show: their texts, and "locked" under an active lock cover.</summary>
@@ -144,8 +160,8 @@ public class GameHost
 					if (f != null) lines.Add("substate: " + f.GetValue(b));
 				}
 		IEnumerable<GameObject> buttons = PadUIControl.mInstance != null
-			? PadUIControl.ActiveButtons.Select(b => b.m_button)
-			: active.Where(go => go.collider != null && go.collider.enabled);
+			? PadUIControl.ActiveButtons.Select(b => b.m_button).Where(Visible)
+			: active.Where(go => go.collider != null && go.collider.enabled && Visible(go));
 		foreach (GameObject go in active)
 		{
 			tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();

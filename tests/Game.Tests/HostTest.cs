@@ -25,6 +25,18 @@ public abstract class HostTest : IDisposable
 		return m_host = new GameHost(p_scene, p_beforeStart);
 	}
 
+	/// <summary>Types the host's commands, as a player would.</summary>
+	protected void Run(params string[] p_commands)
+	{
+		foreach (string command in p_commands) Assert.True(m_host.Execute(command), command);
+	}
+
+	protected static string Shown(string p_line)
+	{
+		string line = GameHost.Show().Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(p_line + ": "));
+		return line == null ? null : line.Substring(p_line.Length + 2);
+	}
+
 	protected string Log { get { return m_log.ToString(); } }
 
 	protected int Count(string p_text)

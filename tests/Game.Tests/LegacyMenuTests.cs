@@ -1,0 +1,51 @@
+using UnityEngine;
+using Xunit;
+
+public class LegacyMenuTests : HostTest
+{
+	GameHost MainMenu()
+	{
+		Start(Scenes.LegacyMenu).Wait(1);
+		Assert.Equal("MENU_SUBSTATE_START", Shown("substate"));
+		Assert.True(Find("MainLight").light.intensity < 0.7f);
+		m_host.Wait(3.5f);
+		Assert.Equal("MENU_SUBSTATE_MAIN_MENU", Shown("substate"));
+		return m_host;
+	}
+
+	[Fact]
+	public void TouchesMoveBetweenSubMenusAndContinueLoadsTheGame()
+	{
+		MainMenu();
+		Run("tap playButton", "wait 1.5");
+		Assert.Equal("MENU_SUBSTATE_PLAY_MENU", Shown("substate"));
+		Run("tap levelSelectButton", "wait 1.5");
+		Assert.Equal("MENU_SUBSTATE_LEVELSELECT_MENU", Shown("substate"));
+		Assert.Contains("levelButton1", Shown("buttons"));
+
+		Run("swipe 400 400 100 400", "wait 1", "swipe 400 400 100 400", "wait 1");
+		Assert.Equal(222 / 255f, Find("levelSelectPage2Icon").renderer.material.color.r, 3);
+		Assert.Equal(Color.black, Find("levelSelectPage3Icon").renderer.material.color);
+		Assert.DoesNotContain("levelButton1", Shown("buttons"));
+
+		Run("tap backFromLevelSelectMenuButton", "wait 1.5");
+		Assert.Equal("MENU_SUBSTATE_PLAY_MENU", Shown("substate"));
+		Run("tap continueButton", "wait 1.5");
+		Assert.Equal(Scenes.Gameplay, Engine.LoadedScene);
+	}
+
+	[Fact]
+	public void QualitySliderSetsTheQualityWithoutSavingIt()
+	{
+		MainMenu();
+		Run("wait 1", "tap moreButton", "wait 1.5", "tap optionsButton", "wait 1.5");
+		Assert.Equal("MENU_SUBSTATE_OPTIONS_MENU", Shown("substate"));
+
+		Run("tap qualitySliderButton3", "wait 0.5");
+		Assert.Equal(2, ApplicationInitialSetup.s_qualitySettings);
+		Assert.False(PlayerPrefs.HasKey("s_qualitySettings"));
+		Assert.Equal(222 / 255f, Find("qualitySliderButton1").renderer.material.color.r, 3);
+		Assert.Equal(222 / 255f, Find("qualitySliderButton3").renderer.material.color.r, 3);
+		Assert.Equal(Color.black, Find("qualitySliderButton4").renderer.material.color);
+	}
+}
