@@ -90,8 +90,9 @@ public static partial class Scenes
 		menu.m_music = Make("Music").AddComponent<AudioSource>();
 		menu.PersistSounds = Make("SFX not destroyable");
 		menu.PersistSounds.AddComponent<DontDestroyMe>().m_loadGameSound = menu.PersistSounds.AddComponent<AudioSource>();
-		Make("StartupSound").AddComponent<AudioSource>();
-		GameObject.Find("StartupSound").AddComponent<PlaySoundOnAwake>();
+		GameObject startupSound = Make("StartupSound");
+		startupSound.AddComponent<AudioSource>();
+		startupSound.AddComponent<PlaySoundOnAwake>();
 		Make("MenuBackground", null, 0, 0, 20).AddComponent<MenuBGRotate>();
 
 		Layout(ui.transform, menu, 0, s_menuLayout);

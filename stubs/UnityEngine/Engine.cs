@@ -258,6 +258,10 @@ namespace UnityEngine
 			{
 				LogException(e.InnerException, p_target.GetType().Name + "." + p_method);
 			}
+			catch (ArgumentException e)
+			{
+				LogException(e, p_target.GetType().Name + "." + p_method);
+			}
 		}
 
 		internal static void LogException(Exception p_exception, string p_where)
@@ -281,8 +285,8 @@ namespace UnityEngine
 			foreach (MethodInfo m in found)
 			{
 				int count = m.GetParameters().Length;
-				if (best == null || (count == 1) == p_withArg) best = m;
-				if ((count == 1) == p_withArg) break;
+				if (count == 1 && !p_withArg) continue;
+				if (best == null || count == 1) best = m;
 			}
 			return best;
 		}

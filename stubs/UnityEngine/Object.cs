@@ -44,7 +44,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : false; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
@@ -167,9 +166,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return m_gameObject.GetComponents<T>(); }
-		public Component GetComponent(string p_type) { return m_gameObject.GetComponent(p_type); }
 		public T GetComponentInChildren<T>() where T : Component { return m_gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return m_gameObject.GetComponentsInChildren<T>(); }
 		public void SendMessage(string p_method, object p_value = null) { m_gameObject.SendMessage(p_method, p_value); }
 	}
 
@@ -221,8 +218,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
-		public int childCount { get { return m_children.Count; } }
-		public Transform GetChild(int p_index) { return m_children[p_index]; }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		public Vector3 lossyScale

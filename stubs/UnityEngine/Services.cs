@@ -38,21 +38,18 @@ namespace UnityEngine
 			return s_ints.TryGetValue(p_key, out value) ? value : p_default;
 		}
 		public static void SetInt(string p_key, int p_value) { s_ints[p_key] = p_value; }
-		public static bool HasKey(string p_key) { return s_ints.ContainsKey(p_key); }
 		public static void DeleteKey(string p_key) { s_ints.Remove(p_key); }
 		public static void DeleteAll() { s_ints.Clear(); }
 		public static IDictionary<string, int> All { get { return new SortedDictionary<string, int>(s_ints); } }
 	}
 
-	public enum SystemLanguage { English, French, Italian, German, Spanish, Dutch, Turkish, Portuguese, Polish, Unknown }
+	public enum SystemLanguage { English, French, Italian, German, Spanish, Dutch, Turkish, Portuguese, Polish }
 
 	public static class Application
 	{
 		public static int targetFrameRate = -1;
 		/// <summary>Set by the host before start, as the device's language is.</summary>
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static bool isPlaying { get { return true; } }
-		public static string loadedLevelName { get { return Engine.LoadedScene; } }
 
 		public static void LoadLevel(string p_name) { Engine.RequestLoad(p_name, null); }
 
@@ -96,7 +93,7 @@ namespace UnityEngine
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None, Escape, Space, Return, LeftArrow, RightArrow, UpArrow, DownArrow }
+	public enum KeyCode { None, Escape }
 
 	public struct Touch
 	{

@@ -43,7 +43,7 @@ public class LegacyMenuTests : HostTest
 
 		Run("tap qualitySliderButton3", "wait 0.5");
 		Assert.Equal(2, ApplicationInitialSetup.s_qualitySettings);
-		Assert.False(PlayerPrefs.HasKey("s_qualitySettings"));
+		Assert.Equal(-1, PlayerPrefs.GetInt("s_qualitySettings", -1));
 		Assert.Equal(222 / 255f, Find("qualitySliderButton1").renderer.material.color.r, 3);
 		Assert.Equal(222 / 255f, Find("qualitySliderButton3").renderer.material.color.r, 3);
 		Assert.Equal(Color.black, Find("qualitySliderButton4").renderer.material.color);

@@ -89,7 +89,7 @@ public class MenuTests : HostTest
 	{
 		MainMenu(() => { PlayerPrefs.SetInt("singlePlayLevelToLoad", 7); PlayerPrefs.SetInt("loadingMainMenuScene", 1); });
 		Run("tap mainMenuPlayButton");
-		Assert.False(PlayerPrefs.HasKey("singlePlayLevelToLoad"));
+		Assert.Equal(-1, PlayerPrefs.GetInt("singlePlayLevelToLoad", -1));
 		Assert.Equal(1, PlayerPrefs.GetInt("loadingGameplayScene"));
 		Assert.True(Playing("SFX not destroyable"));
 
@@ -98,7 +98,7 @@ public class MenuTests : HostTest
 		Assert.True(Playing("SFX not destroyable"));
 		Run("wait 2");
 		Assert.Equal(Scenes.Gameplay, Engine.LoadedScene);
-		Assert.False(PlayerPrefs.HasKey("loadingMainMenuScene"));
+		Assert.Equal(-1, PlayerPrefs.GetInt("loadingMainMenuScene", -1));
 	}
 
 	[Fact]
@@ -121,7 +121,7 @@ public class MenuTests : HostTest
 		Assert.Contains("levelMenuButtonA1 (11", Shown("buttons"));
 
 		Run("tap levelMenuButtonA3", "wait 1");
-		Assert.False(PlayerPrefs.HasKey("singlePlayLevelToLoad"));
+		Assert.Equal(-1, PlayerPrefs.GetInt("singlePlayLevelToLoad", -1));
 		Run("tap levelMenuButtonA1");
 		Assert.Equal(11, PlayerPrefs.GetInt("singlePlayLevelToLoad"));
 		Run("wait 0.6");
@@ -214,7 +214,7 @@ public class MenuTests : HostTest
 
 		Assert.Equal(p_reset ? 0 : 9, PlayerPrefs.GetInt("m_levelToLoad"));
 		Assert.Equal(p_reset ? 0 : 500, PlayerPrefs.GetInt("LevelHighScore3"));
-		Assert.Equal(!p_reset, PlayerPrefs.HasKey("m_noGlueActive"));
+		Assert.Equal(p_reset ? -1 : 0, PlayerPrefs.GetInt("m_noGlueActive", -1));
 		Assert.Equal(300, PlayerPrefs.GetInt("m_currentCoins"));
 		Assert.Equal(1, PlayerPrefs.GetInt("m_bigPaddlePurchased"));
 		Assert.Equal(1, PlayerPrefs.GetInt("adsDisabled"));

@@ -109,7 +109,7 @@ public class StartupTests : HostTest
 		host.Wait(0.5f);
 		Color dot1 = Find("Dot1").renderer.material.color;
 		Assert.Equal(0.407843137f, dot1.g, 3);
-		Assert.False(PlayerPrefs.HasKey("loadingGameplayScene"));
+		Assert.Equal(-1, PlayerPrefs.GetInt("loadingGameplayScene", -1));
 
 		host.Wait(1.5f);
 		Assert.Equal(Scenes.Gameplay, Engine.LoadedScene);
@@ -127,8 +127,8 @@ public class StartupTests : HostTest
 			if (p_gameFlag) PlayerPrefs.SetInt("loadingGameplayScene", 1);
 		});
 		host.Frame();
-		Assert.False(PlayerPrefs.HasKey("loadingMainMenuScene"));
-		Assert.Equal(p_gameFlag, PlayerPrefs.HasKey("loadingGameplayScene"));
+		Assert.Equal(-1, PlayerPrefs.GetInt("loadingMainMenuScene", -1));
+		Assert.Equal(p_gameFlag ? 1 : -1, PlayerPrefs.GetInt("loadingGameplayScene", -1));
 
 		host.Wait(3f);
 		Assert.Equal(p_scene, Engine.LoadedScene);

@@ -110,12 +110,7 @@ public class iTween : MonoBehaviour
 
 	public static void Stop(GameObject p_target)
 	{
-		foreach (iTween tween in p_target.GetComponents<iTween>())
-		{
-			tween.m_running = false;
-			tween.enabled = false;
-			Destroy(tween);
-		}
+		foreach (iTween tween in p_target.GetComponents<iTween>()) Stop(tween);
 	}
 
 	public static float FloatUpdate(float p_current, float p_target, float p_speed)
@@ -183,9 +178,7 @@ public class iTween : MonoBehaviour
 		if (!m_running || this == null) return;
 		if (m_loop == LoopType.none)
 		{
-			m_running = false;
-			enabled = false;
-			Destroy(this);
+			Stop(this);
 			return;
 		}
 		m_elapsed = 0;
