@@ -20,7 +20,9 @@ public static class Program
 		while (!host.Quit && (line = Console.ReadLine()) != null)
 		{
 			Engine.Log("> " + line);
-			host.Execute(line);
+			try { host.Execute(line); }
+			catch (FormatException) { Engine.Log("bad command: " + line); }
+			catch (ArgumentException) { Engine.Log("bad command: " + line); }
 		}
 		return 0;
 	}
