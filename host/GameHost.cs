@@ -159,9 +159,9 @@ public class GameHost
 					FieldInfo f = b.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (f != null) lines.Add("substate: " + f.GetValue(b));
 				}
-		IEnumerable<GameObject> buttons = PadUIControl.mInstance != null
+		List<GameObject> buttons = (PadUIControl.mInstance != null
 			? PadUIControl.ActiveButtons.Select(b => b.m_button).Where(Visible)
-			: active.Where(go => go.collider != null && go.collider.enabled && Visible(go));
+			: active.Where(go => go.collider != null && go.collider.enabled && Visible(go))).ToList();
 		foreach (GameObject go in active)
 		{
 			tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
