@@ -54,6 +54,8 @@ public class GameHost
 			return true;
 		case "screen/2": Screen.width = (int)Number(a[1]); Screen.height = (int)Number(a[2]); Frame(); return true;
 		case "focus/1": Focus(a[1] == "on"); return true;
+		case "collide/2": return Contact(a[1], a[2], true);
+		case "trigger/2": return Contact(a[1], a[2], false);
 		case "show/0": Engine.Log(Show()); return true;
 		case "prefs/0": Engine.Log(string.Join(Environment.NewLine, PlayerPrefs.All.Select(p => p.Key + " = " + p.Value))); return true;
 		}
@@ -117,11 +119,54 @@ public class GameHost
 	{
 		Input.SetTouches(new Touch(0, p_from, TouchPhase.Began, 1));
 		Frame();
-		Input.SetTouches(new Touch(0, p_to, TouchPhase.Moved, 1));
+		Input.SetTouches(new Touch(0, p_to, new Vector2(p_to.x - p_from.x, p_to.y - p_from.y), TouchPhase.Moved, 1));
 		Frame();
 		Input.SetTouches(new Touch(0, p_to, TouchPhase.Ended, 1));
 		Frame();
 		Input.SetTouches();
+	}
+
+	/// <summary>
+	/// The physics engine reports that A touched B: for a collision, A bounces off B (its velocity mirrored on
+	/// the contact normal, from B toward A) and both sides get OnCollisionEnter with the contact point between
+	/// them and the other's velocity relative to theirs; for a trigger, A entered trigger B, both are told.
+	/// </summary>
+	bool Contact(string p_a, string p_b, bool p_collision)
+	{
+		GameObject a = GameObject.Find(p_a), b = GameObject.Find(p_b);
+		if (a == null || b == null || a.collider == null || b.collider == null)
+		{
+			Engine.Log("no such object with a collider: " + (a == null || a.collider == null ? p_a : p_b));
+			return true;
+		}
+		if (!p_collision)
+		{
+			a.SendMessage("OnTriggerEnter", b.collider);
+			b.SendMessage("OnTriggerEnter", a.collider);
+			Frame();
+			return true;
+		}
+		Bounds boundsA = a.collider.bounds, boundsB = b.collider.bounds;
+		Vector3 onA = Closest(boundsA, boundsB.center), onB = Closest(boundsB, boundsA.center);
+		Vector3 point = (onA + onB) * 0.5f;
+		Vector3 normal = boundsA.center - onB;
+		if (normal.magnitude < 1e-4f) normal = boundsA.center - boundsB.center;
+		normal = normal.normalized;
+		Vector3 velocityA = a.rigidbody != null ? a.rigidbody.velocity : Vector3.zero;
+		Vector3 velocityB = b.rigidbody != null ? b.rigidbody.velocity : Vector3.zero;
+		float into = Vector3.Dot(velocityA - velocityB, normal);
+		if (a.rigidbody != null && into < 0) a.rigidbody.velocity = velocityA - normal * (2 * into);
+		a.SendMessage("OnCollisionEnter", new Collision(b.collider, velocityB - velocityA, new[] { new ContactPoint(point, normal) }));
+		b.SendMessage("OnCollisionEnter", new Collision(a.collider, velocityA - velocityB, new[] { new ContactPoint(point, -normal) }));
+		Frame();
+		return true;
+	}
+
+	static Vector3 Closest(Bounds p_bounds, Vector3 p_point)
+	{
+		return new Vector3(Math.Max(p_bounds.min.x, Math.Min(p_bounds.max.x, p_point.x)),
+			Math.Max(p_bounds.min.y, Math.Min(p_bounds.max.y, p_point.y)),
+			Math.Max(p_bounds.min.z, Math.Min(p_bounds.max.z, p_point.z)));
 	}
 
 	/// <summary>A button squashed to nothing (scaled off) is not on screen.</summary>
@@ -167,6 +212,12 @@ public class GameHost
 			tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
 			if (text != null && !buttons.Contains(go.transform.parent != null ? go.transform.parent.gameObject : null))
 				lines.Add("text " + go.name + ": " + text.text);
+		}
+		if (GameplayManagerScript.mInstance != null)
+		{
+			lines.Add("substate: " + GameplaySubstatesManager.GetCurrentGameplaySubstate());
+			lines.Add("level: " + GameplayManagerScript.mInstance.GetCurrentLevel() + ", blocks left: " + GameplayManagerScript.mInstance.GetComponent<LevelControl>().m_blocksLeft
+				+ (GameplayManagerScript.mInstance.IsPaused() ? ", paused" : ""));
 		}
 		lines.Add("buttons: " + string.Join(", ", buttons.Select(Describe)));
 		lines.Add("playing: " + string.Join(", ", active.Where(go => go.GetComponents<AudioSource>().Any(s => s.isPlaying)).Select(go => go.name)));

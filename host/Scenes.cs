@@ -20,8 +20,7 @@ public static partial class Scenes
 		Engine.RegisterScene(Loading, BuildLoading);
 		Engine.RegisterScene(Menu, BuildMenu);
 		Engine.RegisterScene(LegacyMenu, BuildLegacyMenu);
-		// Brought in by the gameplay issue; until then it loads empty.
-		Engine.RegisterScene(Gameplay, null);
+		Engine.RegisterScene(Gameplay, BuildGameplay);
 	}
 
 	/// <summary>A data file shipped with the host (data/), as the TextAsset Unity would hand the script.</summary>

@@ -500,7 +500,7 @@ public class GameplayManagerScript : MonoBehaviour
 		
 		m_playingWithLastBlockOnBoard = false;
 		
-		Camera.main.transform.parent.gameObject.GetComponent<GlobalCameraGroupMovement>().InitLevelStartMove();
+		Camera.main.transform.parent.gameObject.GetComponent<GlobalCameraGroupMovement>().InitLevelStartMove(1.5f);
 		
 		AnaliticsScript.StartedLevel(mInstance.GetCurrentLevel());
 		
@@ -576,7 +576,7 @@ public class GameplayManagerScript : MonoBehaviour
 		}
 		else
 		{
-			m_initialBallObject.GetComponent<BallControl>().Reset();
+			m_initialBallObject.GetComponent<BallControl>().Reset(false);
 			mHUDControl.GetComponent<HUDConrolScript>().UpdateLivesOnHUD();
 		}
 		

@@ -1,5 +1,5 @@
-// Stand-in for the Unity player loop: lifecycle messages by name, frames with fixed steps, coroutines,
-// deferred destruction and scene loading through builders that the host registers. Not part of Unity's API;
+// Stand-in for the Unity player loop: lifecycle messages by name, frames with fixed steps that also move the
+// rigidbodies, coroutines, deferred destruction and scene loading through builders that the host registers. Not part of Unity's API;
 // the host and the tests drive the game through it.
 using System;
 using System.Collections;
@@ -53,6 +53,7 @@ namespace UnityEngine
 			s_fixedAccumulator = 0;
 			QuitRequested = false;
 			Time.Restart();
+			Physics.Restart();
 			Input.Clear();
 			PlayerPrefs.DeleteAll();
 		}
@@ -101,7 +102,7 @@ namespace UnityEngine
 				Send(b, "OnLevelWasLoaded", s_sceneOrder.IndexOf(name));
 		}
 
-		/// <summary>One frame of p_seconds: Start, fixed steps, touch-as-mouse, Update, coroutines, LateUpdate, destruction, scene load.</summary>
+		/// <summary>One frame of p_seconds: Start, fixed steps (FixedUpdate, then rigidbody motion), touch-as-mouse, Update, coroutines, LateUpdate, destruction, scene load.</summary>
 		public static void Frame(float p_seconds)
 		{
 			Time.Advance(p_seconds);
@@ -113,6 +114,7 @@ namespace UnityEngine
 				s_fixedAccumulator -= FixedStep;
 				Time.deltaTime = FixedStep;
 				foreach (Behaviour b in LiveBehaviours()) Send(b, "FixedUpdate");
+				MoveBodies();
 			}
 			Time.deltaTime = delta;
 			TouchesAsMouse();
@@ -124,6 +126,15 @@ namespace UnityEngine
 			foreach (Object o in s_toDestroy.ToArray()) DestroyNow(o);
 			s_toDestroy.Clear();
 			if (s_pendingScene != null && Time.realtimeSinceStartup >= s_pendingAt) DoLoad();
+		}
+
+		/// <summary>Moves the rigidbodies of active objects by their velocity over one fixed step.</summary>
+		static void MoveBodies()
+		{
+			foreach (GameObject go in s_objects.ToArray())
+				if (go.activeInHierarchy)
+					foreach (Rigidbody body in go.GetComponents<Rigidbody>())
+						if (!body.m_destroyed) body.Step(FixedStep);
 		}
 
 		/// <summary>The app goes to the background (true) or comes back (false).</summary>
@@ -324,6 +335,7 @@ namespace UnityEngine
 			if (m_wait is WaitForSeconds) return Time.time >= m_resumeTime;
 			if (m_wait is Coroutine) return ((Coroutine)m_wait).m_done;
 			if (m_wait is AsyncOperation) return ((AsyncOperation)m_wait).isDone;
+			if (m_wait is WWW) return ((WWW)m_wait).isDone;
 			return true;
 		}
 

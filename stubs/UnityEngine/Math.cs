@@ -31,6 +31,11 @@ namespace UnityEngine
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
+		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
+		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
+		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
+		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
+		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public Vector3 normalized
@@ -39,6 +44,23 @@ namespace UnityEngine
 		}
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+		internal static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
+
+		/// <summary>Degrees between the two directions, 0 to 180.</summary>
+		public static float Angle(Vector3 from, Vector3 to)
+		{
+			float cos = Math.Max(-1, Math.Min(1, Dot(from.normalized, to.normalized)));
+			return (float)(Math.Acos(cos) * 180 / Math.PI);
+		}
+
+		/// <summary>t is clamped to 0..1.</summary>
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+		{
+			t = Math.Max(0, Math.Min(1, t));
+			return a + (b - a) * t;
+		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -59,6 +81,12 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
+		public static Quaternion AngleAxis(float p_degrees, Vector3 p_axis)
+		{
+			Vector3 axis = p_axis.normalized;
+			return AngleAxis(p_degrees, axis.x, axis.y, axis.z);
+		}
+
 		static Quaternion AngleAxis(float p_degrees, float p_ax, float p_ay, float p_az)
 		{
 			double half = p_degrees * Math.PI / 360.0;
@@ -74,6 +102,33 @@ namespace UnityEngine
 		public static Quaternion Euler(Vector3 p_euler) { return Euler(p_euler.x, p_euler.y, p_euler.z); }
 
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+
+		/// <summary>The rotation whose z axis is p_forward and whose y axis is as close to p_up as it can be.</summary>
+		internal static Quaternion LookRotation(Vector3 p_forward, Vector3 p_up)
+		{
+			Vector3 z = p_forward.normalized;
+			Vector3 x = Vector3.Cross(p_up, z).normalized;
+			if (x.magnitude < 0.5f) x = Vector3.Cross(new Vector3(1, 0, 0), z).normalized;
+			Vector3 y = Vector3.Cross(z, x);
+			float trace = x.x + y.y + z.z;
+			if (trace > 0)
+			{
+				float s = 0.5f / (float)Math.Sqrt(trace + 1);
+				return new Quaternion((y.z - z.y) * s, (z.x - x.z) * s, (x.y - y.x) * s, 0.25f / s);
+			}
+			if (x.x > y.y && x.x > z.z)
+			{
+				float s = 2 * (float)Math.Sqrt(1 + x.x - y.y - z.z);
+				return new Quaternion(0.25f * s, (y.x + x.y) / s, (z.x + x.z) / s, (y.z - z.y) / s);
+			}
+			if (y.y > z.z)
+			{
+				float s = 2 * (float)Math.Sqrt(1 + y.y - x.x - z.z);
+				return new Quaternion((y.x + x.y) / s, 0.25f * s, (z.y + y.z) / s, (z.x - x.z) / s);
+			}
+			float t = 2 * (float)Math.Sqrt(1 + z.z - x.x - y.y);
+			return new Quaternion((z.x + x.z) / t, (z.y + y.z) / t, 0.25f * t, (x.y - y.x) / t);
+		}
 
 		public Vector3 eulerAngles
 		{
@@ -121,6 +176,9 @@ namespace UnityEngine
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
 		public static Color grey { get { return gray; } }
+		public static Color red { get { return new Color(1, 0, 0, 1); } }
+		public static Color green { get { return new Color(0, 1, 0, 1); } }
+		public static Color yellow { get { return new Color(1, 0.92f, 0.016f, 1); } }
 
 		public static Color Lerp(Color p_a, Color p_b, float t)
 		{
@@ -140,7 +198,11 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static float Lerp(float a, float b, float t) { t = Math.Max(0, Math.Min(1, t)); return a + (b - a) * t; }
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static float Clamp(float p_value, float p_min, float p_max) { return Math.Max(p_min, Math.Min(p_max, p_value)); }
+		public static float Clamp01(float p_value) { return Clamp(p_value, 0, 1); }
+		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	}
 
 	public static class Random
@@ -165,6 +227,23 @@ namespace UnityEngine
 
 		public Vector3 center { get { return (min + max) * 0.5f; } }
 		public Vector3 size { get { return max - min; } }
+
+		/// <summary>True when the boxes overlap or touch.</summary>
+		public bool Intersects(Bounds p_other)
+		{
+			return min.x <= p_other.max.x && max.x >= p_other.min.x && min.y <= p_other.max.y && max.y >= p_other.min.y
+				&& min.z <= p_other.max.z && max.z >= p_other.min.z;
+		}
+
+		internal bool Contains(Vector3 p)
+		{
+			return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
+		}
+
+		internal Vector3 ClosestPoint(Vector3 p)
+		{
+			return new Vector3(Math.Max(min.x, Math.Min(max.x, p.x)), Math.Max(min.y, Math.Min(max.y, p.y)), Math.Max(min.z, Math.Min(max.z, p.z)));
+		}
 
 		/// <summary>Distance along the ray to the box, or -1 when it misses (slab test).</summary>
 		internal float Intersect(Ray p_ray)

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -36,6 +37,85 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>Clones the object's whole GameObject tree with its components; the clone is woken like AddComponent.</summary>
+		public static Object Instantiate(Object p_original, Vector3 p_position, Quaternion p_rotation)
+		{
+			GameObject source = p_original is Component ? ((Component)p_original).gameObject : (GameObject)p_original;
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+			GameObject clone = CloneTree(source, null, map);
+			clone.name = source.name + "(Clone)";
+			clone.transform.position = p_position;
+			clone.transform.rotation = p_rotation;
+			foreach (KeyValuePair<Object, Object> pair in map)
+				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
+			if (!Engine.s_loading)
+				foreach (Object o in new List<Object>(map.Values))
+				{
+					Component c = o as Component;
+					if (c != null && c.gameObject.activeInHierarchy) Engine.Wake(c);
+				}
+			return map[p_original];
+		}
+
+		static GameObject CloneTree(GameObject p_source, Transform p_parent, Dictionary<Object, Object> p_map)
+		{
+			GameObject clone = new GameObject(p_source.name);
+			clone.tag = p_source.tag;
+			clone.m_activeSelf = p_source.m_activeSelf;
+			p_map[p_source] = clone;
+			Transform from = p_source.transform, to = clone.transform;
+			p_map[from] = to;
+			if (p_parent != null) to.parent = p_parent;
+			to.localPosition = from.localPosition;
+			to.localRotation = from.localRotation;
+			to.localScale = from.localScale;
+			foreach (Component c in p_source.m_components)
+			{
+				if (c is Transform) continue;
+				Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
+				copy.m_gameObject = clone;
+				clone.m_components.Add(copy);
+				p_map[c] = copy;
+			}
+			foreach (Transform child in from) CloneTree(child.gameObject, to, p_map);
+			return clone;
+		}
+
+		/// <summary>Shallow copy of the component's fields (arrays and lists get their own copy), references into the
+		/// cloned tree remapped; the engine's lifecycle state starts fresh and engine components get their own material.</summary>
+		static void CopyFields(Component p_from, Component p_to, Dictionary<Object, Object> p_map)
+		{
+			for (Type t = p_from.GetType(); t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (t == typeof(Behaviour) && f.Name != "m_enabled") continue;
+					object value = Remap(f.GetValue(p_from), p_map);
+					if (value is Material && t.Assembly == typeof(Object).Assembly) value = ((Material)value).Copy();
+					f.SetValue(p_to, value);
+				}
+		}
+
+		static object Remap(object p_value, Dictionary<Object, Object> p_map)
+		{
+			Object o = p_value as Object;
+			if (o != null) return p_map.TryGetValue(o, out Object mapped) ? mapped : o;
+			Array array = p_value as Array;
+			if (array != null && array.Rank == 1)
+			{
+				Array copy = (Array)array.Clone();
+				for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), p_map), i);
+				return copy;
+			}
+			Type type = p_value == null ? null : p_value.GetType();
+			if (type != null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList copy = (IList)Activator.CreateInstance(type);
+				foreach (object item in (IList)p_value) copy.Add(Remap(item, p_map));
+				return copy;
+			}
+			return p_value;
+		}
+
 		public static bool operator ==(Object a, Object b)
 		{
 			bool aNull = (object)a == null || a.m_destroyed;
@@ -44,6 +124,8 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		/// <summary>False when null or destroyed.</summary>
+		public static implicit operator bool(Object p_object) { return p_object != null; }
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : false; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
@@ -84,8 +166,25 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Light light { get { return GetComponent<Light>(); } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public GUIText guiText { get { return GetComponent<GUIText>(); } }
+
+		public bool CompareTag(string p_tag) { return tag == p_tag; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+		/// <summary>Adds a component by class name: an engine type first, then a script class; null when none is known.</summary>
+		public Component AddComponent(string p_className)
+		{
+			Type type = typeof(Component).Assembly.GetType("UnityEngine." + p_className);
+			if (type == null)
+				foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+				{
+					Type found = assembly.GetType(p_className);
+					if (found != null && typeof(Component).IsAssignableFrom(found)) { type = found; break; }
+				}
+			return type != null && typeof(Component).IsAssignableFrom(type) ? AddComponent(type) : null;
+		}
 
 		public Component AddComponent(Type p_type)
 		{
@@ -163,10 +262,15 @@ namespace UnityEngine
 		public Collider collider { get { return m_gameObject.collider; } }
 		public Renderer renderer { get { return m_gameObject.renderer; } }
 		public Light light { get { return m_gameObject.light; } }
+		public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
+		public GUIText guiText { get { return m_gameObject.guiText; } }
+
+		public bool CompareTag(string p_tag) { return m_gameObject.CompareTag(p_tag); }
 
 		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return m_gameObject.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return m_gameObject.GetComponentsInChildren<T>(); }
 		public void SendMessage(string p_method, object p_value = null) { m_gameObject.SendMessage(p_method, p_value); }
 	}
 
@@ -191,6 +295,10 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator p_routine) { return Engine.StartCoroutine(this, p_routine); }
 	}
+
+	/// <summary>Marks a script that Unity also runs in the editor; here the game is always playing.</summary>
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute { }
 
 	public enum Space { World, Self }
 
@@ -219,6 +327,18 @@ namespace UnityEngine
 
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
+		public int childCount { get { return m_children.Count; } }
+		public Transform GetChild(int p_index) { return m_children[p_index]; }
+
+		/// <summary>The object's x axis in world space.</summary>
+		public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
+
+		/// <summary>Turns the z axis toward the target, keeping the y axis as close to world up as it can.</summary>
+		public void LookAt(Transform p_target)
+		{
+			Vector3 forward = p_target.position - position;
+			if (forward.magnitude > 1e-5f) rotation = Quaternion.LookRotation(forward, Vector3.up);
+		}
 
 		public Vector3 lossyScale
 		{

@@ -1,7 +1,10 @@
 // Replacement for the iTween tweening plugin: the calls the game makes, as real tweens over frames.
 // Each tween is a component on its target that eases from the value at its start (after the delay) to the
-// target over "time", ends exactly on the target and then sends "oncomplete" by name. Nothing is drawn:
-// the camera fade is an object whose material alpha is the darkness.
+// target over "time", ends exactly on the target and then sends "oncomplete" by name ("looptype" loop
+// restarts it, pingPong runs it back and forth until stopped). Colour tweens and fades act on the renderer's
+// material, GUIText, tk2d sprite and light colours of the object and, unless "includechildren" is false, of
+// its children (whose tweens send no callbacks). Nothing is drawn: the camera fade is an object whose
+// material alpha is the darkness.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -18,7 +21,7 @@ public class iTween : MonoBehaviour
 
 	public enum LoopType { none, loop, pingPong }
 
-	enum Kind { Move, MoveBy, Rotate, RotateBy, Scale, Color }
+	enum Kind { Move, MoveBy, Rotate, RotateBy, Scale, Color, Fade, Punch }
 
 	static GameObject s_cameraFade;
 
@@ -78,11 +81,52 @@ public class iTween : MonoBehaviour
 
 	public static void ColorTo(GameObject p_target, Color p_color, float p_time) { ColorTo(p_target, Args("color", p_color, "time", p_time)); }
 
-	public static void ColorTo(GameObject p_target, Hashtable p_args)
+	public static void ColorTo(GameObject p_target, Hashtable p_args) { LaunchTree(p_target, Kind.Color, Clean(p_args)); }
+
+	public static void FadeTo(GameObject p_target, float p_alpha, float p_time) { FadeTo(p_target, Args("alpha", p_alpha, "time", p_time)); }
+
+	/// <summary>Tweens the colour alpha to "alpha" (or "amount").</summary>
+	public static void FadeTo(GameObject p_target, Hashtable p_args)
 	{
 		p_args = Clean(p_args);
-		Launch(p_target, Kind.Color, p_args);
-		foreach (Transform child in p_target.transform) ColorTo(child.gameObject, p_args);
+		if (!p_args.ContainsKey("amount")) p_args["amount"] = p_args["alpha"];
+		LaunchTree(p_target, Kind.Fade, p_args);
+	}
+
+	/// <summary>Sets the alpha of the object and its children at once, then tweens each back to the alpha it had.</summary>
+	public static void FadeFrom(GameObject p_target, float p_alpha, float p_time) { FadeFrom(p_target, p_alpha, p_time, false); }
+
+	static void FadeFrom(GameObject p_target, float p_alpha, float p_time, bool p_isChild)
+	{
+		Hashtable args = Args("amount", ColorOf(p_target).a, "time", p_time);
+		if (p_isChild) args["ischild"] = true;
+		SetAlpha(p_target, p_alpha);
+		Launch(p_target, Kind.Fade, args);
+		foreach (Transform child in p_target.transform) FadeFrom(child.gameObject, p_alpha, p_time, true);
+	}
+
+	/// <summary>Called every frame: moves the alpha of the object and its children a step toward "alpha" (or "amount"),
+	/// smoothed over 5% of "time" as iTween's ColorUpdate does.</summary>
+	public static void FadeUpdate(GameObject p_target, Hashtable p_args)
+	{
+		p_args = Clean(p_args);
+		float alpha = (float)(p_args.ContainsKey("alpha") ? p_args["alpha"] : p_args["amount"]);
+		float smoothTime = (p_args.ContainsKey("time") ? (float)p_args["time"] : 1) * 0.05f;
+		bool children = !p_args.ContainsKey("includechildren") || (bool)p_args["includechildren"];
+		FadeStep(p_target, alpha, smoothTime, children);
+	}
+
+	static void FadeStep(GameObject p_target, float p_alpha, float p_smoothTime, bool p_children)
+	{
+		if (p_children)
+			foreach (Transform child in p_target.transform) FadeStep(child.gameObject, p_alpha, p_smoothTime, true);
+		SetAlpha(p_target, SmoothDamp(ColorOf(p_target).a, p_alpha, p_smoothTime, Time.deltaTime));
+	}
+
+	/// <summary>Shakes the position by p_amount in local axes, dying away to where it was (iTween's punch curve).</summary>
+	public static void PunchPosition(GameObject p_target, Vector3 p_amount, float p_time)
+	{
+		Launch(p_target, Kind.Punch, Args("amount", p_amount, "time", p_time, "easetype", EaseType.punch));
 	}
 
 	public static void MoveTo(GameObject p_target, Vector3 p_position, float p_time) { MoveTo(p_target, Args("position", p_position, "time", p_time)); }
@@ -125,6 +169,16 @@ public class iTween : MonoBehaviour
 		Hashtable args = new Hashtable();
 		for (int i = 0; i < p_pairs.Length; i += 2) args[p_pairs[i]] = p_pairs[i + 1];
 		return args;
+	}
+
+	/// <summary>Launches on the object and, unless "includechildren" is false, on its children, as callback-less tweens.</summary>
+	static void LaunchTree(GameObject p_target, Kind p_kind, Hashtable p_args)
+	{
+		Launch(p_target, p_kind, p_args);
+		if (p_args.ContainsKey("includechildren") && !(bool)p_args["includechildren"]) return;
+		Hashtable childArgs = (Hashtable)p_args.Clone();
+		childArgs["ischild"] = true;
+		foreach (Transform child in p_target.transform) LaunchTree(child.gameObject, p_kind, childArgs);
 	}
 
 	/// <summary>Lower-cases the keys and turns whole and double numbers into floats, as iTween does.</summary>
@@ -170,10 +224,10 @@ public class iTween : MonoBehaviour
 		float t = m_time <= 0 ? 1 : Math.Min(1, m_elapsed / m_time);
 		Apply(Ease(m_ease, t));
 		if (t < 1) return;
-		if (m_args.ContainsKey("oncomplete"))
+		if (m_args.ContainsKey("oncomplete") && !m_args.ContainsKey("ischild"))
 		{
 			GameObject target = m_args.ContainsKey("oncompletetarget") ? (GameObject)m_args["oncompletetarget"] : gameObject;
-			target.SendMessage((string)m_args["oncomplete"]);
+			if (target != null) target.SendMessage((string)m_args["oncomplete"], m_args["oncompleteparams"]);
 		}
 		if (!m_running || this == null) return;
 		if (m_loop == LoopType.none)
@@ -196,7 +250,7 @@ public class iTween : MonoBehaviour
 	{
 		m_running = true;
 		foreach (iTween other in GetComponents<iTween>())
-			if (other != this && other.m_running && other.m_kind == m_kind) Stop(other);
+			if (other != this && other.m_running && Family(other.m_kind) == Family(m_kind)) Stop(other);
 		Transform t = transform;
 		switch (m_kind)
 		{
@@ -222,11 +276,22 @@ public class iTween : MonoBehaviour
 			m_to = (Vector3)m_args["amount"] * 360f;
 			break;
 		case Kind.Color:
-			m_fromColor = CurrentColor();
+			m_fromColor = ColorOf(gameObject);
 			m_toColor = (Color)m_args["color"];
+			break;
+		case Kind.Fade:
+			m_from = new Vector3(ColorOf(gameObject).a, 0, 0);
+			m_to = new Vector3((float)m_args["amount"], 0, 0);
+			break;
+		case Kind.Punch:
+			m_from = Vector3.zero;
+			m_to = (Vector3)m_args["amount"];
 			break;
 		}
 	}
+
+	/// <summary>A fade is a colour tween, as in iTween: each stops the other.</summary>
+	static Kind Family(Kind p_kind) { return p_kind == Kind.Fade ? Kind.Color : p_kind; }
 
 	static void Stop(iTween p_tween)
 	{
@@ -243,11 +308,55 @@ public class iTween : MonoBehaviour
 		return p_from + d;
 	}
 
-	Color CurrentColor()
+	/// <summary>The object's colour: its GUIText, renderer material, tk2d sprite or light, in that order; white when none.</summary>
+	static Color ColorOf(GameObject p_target)
 	{
-		if (renderer != null) return renderer.material.color;
-		if (light != null) return light.color;
+		tk2dBaseSprite sprite = p_target.GetComponent<tk2dBaseSprite>();
+		if (p_target.guiText != null) return p_target.guiText.color;
+		if (p_target.renderer != null) return p_target.renderer.material.color;
+		if (sprite != null) return sprite.color;
+		if (p_target.light != null) return p_target.light.color;
 		return Color.white;
+	}
+
+	static void SetColor(GameObject p_target, Color p_color)
+	{
+		tk2dBaseSprite sprite = p_target.GetComponent<tk2dBaseSprite>();
+		if (p_target.guiText != null) p_target.guiText.color = p_color;
+		if (p_target.renderer != null) p_target.renderer.material.color = p_color;
+		if (sprite != null) sprite.color = p_color;
+		if (p_target.light != null) p_target.light.color = p_color;
+	}
+
+	/// <summary>Sets the alpha of each colour the object holds, keeping its red, green and blue.</summary>
+	static void SetAlpha(GameObject p_target, float p_alpha)
+	{
+		tk2dBaseSprite sprite = p_target.GetComponent<tk2dBaseSprite>();
+		if (p_target.guiText != null) p_target.guiText.color = WithAlpha(p_target.guiText.color, p_alpha);
+		if (p_target.renderer != null) p_target.renderer.material.color = WithAlpha(p_target.renderer.material.color, p_alpha);
+		if (sprite != null) sprite.color = WithAlpha(sprite.color, p_alpha);
+		if (p_target.light != null) p_target.light.color = WithAlpha(p_target.light.color, p_alpha);
+	}
+
+	static Color WithAlpha(Color p_color, float p_alpha) { return new Color(p_color.r, p_color.g, p_color.b, p_alpha); }
+
+	/// <summary>Unity's SmoothDamp from rest (iTween's update calls start each step at zero speed).</summary>
+	static float SmoothDamp(float p_current, float p_target, float p_smoothTime, float p_deltaTime)
+	{
+		float omega = 2 / Math.Max(0.0001f, p_smoothTime);
+		float x = omega * p_deltaTime;
+		float exp = 1 / (1 + x + 0.48f * x * x + 0.235f * x * x * x);
+		float change = p_current - p_target;
+		float output = p_target + (change + omega * change * p_deltaTime) * exp;
+		if (p_target - p_current > 0 == output > p_target) output = p_target;
+		return output;
+	}
+
+	/// <summary>iTween's punch: a sine of period 0.3 decaying as 2^(-10 t), zero at both ends.</summary>
+	static float Punch(float p_amplitude, float t)
+	{
+		if (t <= 0 || t >= 1) return 0;
+		return p_amplitude * (float)(Math.Pow(2, -10 * t) * Math.Sin(t * 2 * Math.PI / 0.3));
 	}
 
 	void Apply(float p_eased)
@@ -274,9 +383,15 @@ public class iTween : MonoBehaviour
 			m_applied = v;
 			break;
 		case Kind.Color:
-			Color c = Color.Lerp(m_fromColor, m_toColor, p_eased);
-			if (renderer != null) renderer.material.color = c;
-			if (light != null) light.color = c;
+			SetColor(gameObject, Color.Lerp(m_fromColor, m_toColor, p_eased));
+			break;
+		case Kind.Fade:
+			SetAlpha(gameObject, v.x);
+			break;
+		case Kind.Punch:
+			Vector3 offset = new Vector3(Punch(m_to.x, p_eased), Punch(m_to.y, p_eased), Punch(m_to.z, p_eased));
+			t.Translate(offset - m_applied, Space.Self);
+			m_applied = offset;
 			break;
 		}
 	}
