@@ -212,7 +212,16 @@ public static partial class Scenes
 		PadUIControl touch = Make("UIControl").AddComponent<PadUIControl>();
 		foreach (string[] b in s_gameplayButtons)
 			touch.m_buttons.Add(new PadUIControl.UIButton { m_button = s_made[b[0]], m_target = s_made[b[1]], m_message = b[2] });
+
+		AddBonuses(gameplay, bonus, touch);
+		AddScriptedLevels(gameplay, level);
+		AddDeveloperTools(gameplay, sounds, touch);
 	}
+
+	// Parts of the scene that their own files add.
+	static partial void AddBonuses(GameplayManagerScript p_gameplay, BonusControl p_bonus, PadUIControl p_touch);
+	static partial void AddScriptedLevels(GameplayManagerScript p_gameplay, LevelControl p_level);
+	static partial void AddDeveloperTools(GameplayManagerScript p_gameplay, SoundsManager p_sounds, PadUIControl p_touch);
 
 	/// <summary>An object with a box collider on the floor plane; p_parent null places it in the world.</summary>
 	static GameObject Box(string p_name, Transform p_parent, float p_x, float p_z, float p_sizeX, float p_sizeZ, string p_tag)

@@ -18,6 +18,9 @@ public abstract class HostTest : IDisposable
 		Application.systemLanguage = SystemLanguage.English;
 		Screen.width = 480;
 		Screen.height = 800;
+		// Each test is a fresh run of the game: its scripts' statics start over.
+		foreach (Type type in typeof(GameplayManagerScript).Assembly.GetTypes())
+			if (type.TypeInitializer != null && !type.ContainsGenericParameters) type.TypeInitializer.Invoke(null, null);
 	}
 
 	protected GameHost Start(string p_scene = Scenes.Boot, Action p_beforeStart = null)
