@@ -823,6 +823,7 @@ public class GameplayManagerScript : MonoBehaviour
 	
 	public void BallBouncedWithPad()
 	{
+		m_ballPadBounceCounter++;
 	}
 
 	public	void ResetMainLight()
