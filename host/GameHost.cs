@@ -190,7 +190,7 @@ public class GameHost
 		return parts.Count == 0 ? p_button.name : p_button.name + " (" + string.Join(" ", parts) + ")";
 	}
 
-	/// <summary>The screen as text: scene, fade, substate, active texts, buttons and playing sounds.</summary>
+	/// <summary>The screen as text: scene, fade, substate, visible texts, buttons and playing sounds.</summary>
 	public static string Show()
 	{
 		List<string> lines = new List<string>();
@@ -205,12 +205,12 @@ public class GameHost
 					if (f != null) lines.Add("substate: " + f.GetValue(b));
 				}
 		List<GameObject> buttons = (PadUIControl.mInstance != null
-			? PadUIControl.ActiveButtons.Select(b => b.m_button).Where(Visible)
+			? PadUIControl.ActiveButtons.Select(b => b.m_button).Where(b => b.activeInHierarchy && Visible(b))
 			: active.Where(go => go.collider != null && go.collider.enabled && Visible(go))).ToList();
 		foreach (GameObject go in active)
 		{
 			tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
-			if (text != null && !buttons.Contains(go.transform.parent != null ? go.transform.parent.gameObject : null))
+			if (text != null && text.color.a > 0 && !buttons.Contains(go.transform.parent != null ? go.transform.parent.gameObject : null))
 				lines.Add("text " + go.name + ": " + text.text);
 		}
 		if (GameplayManagerScript.mInstance != null)

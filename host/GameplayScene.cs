@@ -12,6 +12,26 @@ public static partial class Scenes
 	static readonly string[][] s_gameplayButtons =
 	{
 		new[] { "hudPauseButton", "HUD", "PauseButtonPressed" },
+		new[] { "pauseResumeButton", "HUD", "ResumeButtonPressed" },
+		new[] { "pauseMenuButton", "HUD", "MainMenuButtonPressed" },
+		new[] { "buttonContinue", "AfterLevelControl", "OnContinueButtonRelease" },
+		new[] { "buttonRestart", "AfterLevelControl", "OnRestartButtonRelease" },
+		new[] { "buttonMenu", "AfterLevelControl", "OnMainMenuButtonRelease" },
+		new[] { "disableAds", "AfterLevelControl", "OnDisableIapButtonRelease" },
+		new[] { "GameOverPopup_continueButton", "GameplayManager", "ContinueButtonAfterGameOverPressed" },
+		new[] { "GameOverPopup_menuButton", "GameplayManager", "MenuButtonAfterGameOverPressed" },
+		new[] { "GameFinishedPopup_restartButton", "GameplayManager", "RestartButtonAfterGameFinishedPressed" },
+		new[] { "GameFinishedPopup_menuButton", "GameplayManager", "MenuButtonAfterGameFinishedPressed" },
+		new[] { "NextLevelNotAvailablePopup_continueButton", "GameplayManager", "ContinueButtonAfterGameFinishedSingleLevelPressed" },
+		new[] { "NextLevelNotAvailablePopup_menuButton", "GameplayManager", "MenuButtonAfterGameFinishedSingleLevelPressed" },
+		new[] { "ingameQualitySliderDot1", "ApplicationSetup", "QualityLevel1Selected" },
+		new[] { "ingameQualitySliderDot2", "ApplicationSetup", "QualityLevel2Selected" },
+		new[] { "ingameQualitySliderDot3", "ApplicationSetup", "QualityLevel3Selected" },
+		new[] { "ingameQualitySliderDot4", "ApplicationSetup", "QualityLevel4Selected" },
+		new[] { "mouseSensitivitySliderDot1", "ApplicationSetup", "MouseSensitivity1Selected" },
+		new[] { "mouseSensitivitySliderDot2", "ApplicationSetup", "MouseSensitivity2Selected" },
+		new[] { "mouseSensitivitySliderDot3", "ApplicationSetup", "MouseSensitivity3Selected" },
+		new[] { "mouseSensitivitySliderDot4", "ApplicationSetup", "MouseSensitivity4Selected" },
 	};
 
 	/// <summary>Box colliders: name, centre x z, size x z (y is 1 high on the floor).</summary>
@@ -36,7 +56,7 @@ public static partial class Scenes
 	{
 		StartLayout();
 		Make("Localization").AddComponent<LocalizationScript>().generalTextsXmlFile = Data("GeneralTexts.xml");
-		Make("ApplicationSetup").AddComponent<ApplicationInitialSetup>();
+		ApplicationInitialSetup setup = Make("ApplicationSetup").AddComponent<ApplicationInitialSetup>();
 
 		GameObject manager = Make("GameplayManager");
 		GameplayManagerScript gameplay = manager.AddComponent<GameplayManagerScript>();
@@ -165,7 +185,16 @@ public static partial class Scenes
 		application.m_levelNumberLabel = Label("levelNumberLabel", "Level xxx", ui.transform, 0, 1);
 		application.m_levelNumberLabel.transform.localPosition += new Vector3(0, 0, 10);
 		application.m_levelNumberLabel.SetActive(false);
-		application.m_pauseHUD = Make("PauseHUD", ui.transform, 0, 0, 10);
+		// The pause HUD: resume, back to the menu, and the quality and sensitivity dots.
+		application.m_pauseHUD = Make("PauseHUD", ui.transform, 0, 0, 8);
+		Label("pauseLabel", "Paused", application.m_pauseHUD.transform, 0, 3);
+		Button("pauseResumeButton", application.m_pauseHUD.transform, -1.5f, 1.5f);
+		Button("pauseMenuButton", application.m_pauseHUD.transform, 1.5f, 1.5f);
+		for (int i = 1; i <= 4; i++)
+		{
+			typeof(ApplicationInitialSetup).GetField("m_ingameQualitySliderDot" + i).SetValue(setup, Button("ingameQualitySliderDot" + i, application.m_pauseHUD.transform, -3.3f + i * 1.3f, 0));
+			typeof(ApplicationInitialSetup).GetField("m_mouseSensitivitySliderDot" + i).SetValue(setup, Button("mouseSensitivitySliderDot" + i, application.m_pauseHUD.transform, -3.3f + i * 1.3f, -1.5f));
+		}
 		application.m_pauseHUD.SetActive(false);
 
 		// The tutorial's hints.
@@ -188,6 +217,8 @@ public static partial class Scenes
 			"buttonContinue", "buttonRestart", "buttonMenu", "disableAds", "background");
 		anims.m_UICamera = ui;
 		Wire(anims, results.transform);
+		// Each item of the results screen fades in from nothing.
+		foreach (tk2dTextMesh text in results.GetComponentsInChildren<tk2dTextMesh>()) text.color = new Color(1, 1, 1, 0);
 		results.SetActive(false);
 		Popup(gameOver, ui.transform, "GameOverPopup", "infoPopup_bg", "infoPopup_text:Game over", "infoPopup_text_singleGame:Game over", "continueButton", "menuButton");
 		Popup(gameFinished, ui.transform, "GameFinishedPopup", "infoPopup_bg", "infoPopup_text:Game finished", "restartButton", "menuButton");
@@ -211,7 +242,7 @@ public static partial class Scenes
 
 		PadUIControl touch = Make("UIControl").AddComponent<PadUIControl>();
 		foreach (string[] b in s_gameplayButtons)
-			touch.m_buttons.Add(new PadUIControl.UIButton { m_button = s_made[b[0]], m_target = s_made[b[1]], m_message = b[2] });
+			touch.m_buttons.Add(new PadUIControl.UIButton { m_button = s_made[b[0]], m_target = Named(b[1]), m_message = b[2] });
 
 		AddBonuses(gameplay, bonus, touch);
 		AddScriptedLevels(gameplay, level);
@@ -222,6 +253,14 @@ public static partial class Scenes
 	static partial void AddBonuses(GameplayManagerScript p_gameplay, BonusControl p_bonus, PadUIControl p_touch);
 	static partial void AddScriptedLevels(GameplayManagerScript p_gameplay, LevelControl p_level);
 	static partial void AddDeveloperTools(GameplayManagerScript p_gameplay, SoundsManager p_sounds, PadUIControl p_touch);
+
+	/// <summary>The scene's object of that name, shown or not.</summary>
+	static GameObject Named(string p_name)
+	{
+		foreach (GameObject go in Engine.Objects)
+			if (go.name == p_name) return go;
+		return null;
+	}
 
 	/// <summary>An object with a box collider on the floor plane; p_parent null places it in the world.</summary>
 	static GameObject Box(string p_name, Transform p_parent, float p_x, float p_z, float p_sizeX, float p_sizeZ, string p_tag)
@@ -249,8 +288,7 @@ public static partial class Scenes
 		for (int i = 0; i < p_items.Length; i++)
 		{
 			string[] item = p_items[i].Split(':');
-			GameObject go = item.Length > 1 ? Make(item[0], p_parent, 0, 3.5f - i * 0.5f) : Button(item[0], p_parent, -3 + (i % 4) * 2, -3);
-			if (item.Length > 1) Label("text", item[1], go.transform);
+			GameObject go = item.Length > 1 ? Label(item[0], item[1], p_parent, 0, 3.5f - i * 0.5f) : Button(item[0], p_parent, -3 + (i % 4) * 2, -3);
 			FieldInfo f = p_script.GetType().GetField("m_" + item[0]);
 			if (f != null) f.SetValue(p_script, go);
 		}
@@ -262,7 +300,7 @@ public static partial class Scenes
 		GameObject popup = Make(p_name, p_ui, 0, 0, 8);
 		Items(p_script, popup.transform, p_items);
 		foreach (Transform child in popup.transform)
-			if (child.name.EndsWith("Button")) child.name = p_name + "_" + child.name;
+			if (child.name.EndsWith("Button")) s_made[child.name = p_name + "_" + child.name] = child.gameObject;
 		popup.SetActive(false);
 	}
 

@@ -89,9 +89,30 @@ public class HUDConrolScript : MonoBehaviour
 	/// </summary>
 	public void PauseButtonPressed()
 	{
+		if(GameplayManagerScript.mInstance.IsPaused())
+			return;
+		
 		GameplayManagerScript.mInstance.PauseGame();
 		ApplicationControlScript.mInstance.FadeInPauseHUD(0.25f, 0);
 		PadUIControl.UpdateActiveButtonsList();
+	}
+	
+	/// <summary>
+	/// The pause HUD's resume button.
+	/// </summary>
+	public void ResumeButtonPressed()
+	{
+		GameplayManagerScript.mInstance.PauseGame();
+		ApplicationControlScript.mInstance.FadeOutPauseHUD(0.25f, 0);
+		PadUIControl.UpdateActiveButtonsList();
+	}
+	
+	/// <summary>
+	/// The pause HUD's menu button: back to the main menu, still paused.
+	/// </summary>
+	public void MainMenuButtonPressed()
+	{
+		GameplaySubstatesManager.mInstance.SwitchGameplaySubstate(GameplaySubstatesManager.gameplaySubstatesEnum.GAMEPLAY_SUBSTATE_SWITCH_TO_MAIN_MENU);
 	}
 	
 	public void Reset()

@@ -18,7 +18,8 @@ public abstract class HostTest : IDisposable
 		Application.systemLanguage = SystemLanguage.English;
 		Screen.width = 480;
 		Screen.height = 800;
-		// Each test is a fresh run of the game: its scripts' statics start over.
+		// Each test is a fresh run of the game: the last test's objects go, then its scripts' statics start over.
+		Engine.Reset();
 		foreach (Type type in typeof(GameplayManagerScript).Assembly.GetTypes())
 			if (type.TypeInitializer != null && !type.ContainsGenericParameters) type.TypeInitializer.Invoke(null, null);
 	}

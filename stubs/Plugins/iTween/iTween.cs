@@ -2,7 +2,7 @@
 // Each tween is a component on its target that eases from the value at its start (after the delay) to the
 // target over "time", ends exactly on the target and then sends "oncomplete" by name ("looptype" loop
 // restarts it, pingPong runs it back and forth until stopped). Colour tweens and fades act on the renderer's
-// material, GUIText, tk2d sprite and light colours of the object and, unless "includechildren" is false, of
+// material, GUIText, tk2d sprite and text and light colours of the object and, unless "includechildren" is false, of
 // its children (whose tweens send no callbacks). Nothing is drawn: the camera fade is an object whose
 // material alpha is the darkness.
 using System;
@@ -315,6 +315,7 @@ public class iTween : MonoBehaviour
 		if (p_target.guiText != null) return p_target.guiText.color;
 		if (p_target.renderer != null) return p_target.renderer.material.color;
 		if (sprite != null) return sprite.color;
+		if (p_target.GetComponent<tk2dTextMesh>() != null) return p_target.GetComponent<tk2dTextMesh>().color;
 		if (p_target.light != null) return p_target.light.color;
 		return Color.white;
 	}
@@ -325,6 +326,7 @@ public class iTween : MonoBehaviour
 		if (p_target.guiText != null) p_target.guiText.color = p_color;
 		if (p_target.renderer != null) p_target.renderer.material.color = p_color;
 		if (sprite != null) sprite.color = p_color;
+		if (p_target.GetComponent<tk2dTextMesh>() != null) p_target.GetComponent<tk2dTextMesh>().color = p_color;
 		if (p_target.light != null) p_target.light.color = p_color;
 	}
 
@@ -335,6 +337,8 @@ public class iTween : MonoBehaviour
 		if (p_target.guiText != null) p_target.guiText.color = WithAlpha(p_target.guiText.color, p_alpha);
 		if (p_target.renderer != null) p_target.renderer.material.color = WithAlpha(p_target.renderer.material.color, p_alpha);
 		if (sprite != null) sprite.color = WithAlpha(sprite.color, p_alpha);
+		tk2dTextMesh text = p_target.GetComponent<tk2dTextMesh>();
+		if (text != null) text.color = WithAlpha(text.color, p_alpha);
 		if (p_target.light != null) p_target.light.color = WithAlpha(p_target.light.color, p_alpha);
 	}
 

@@ -4,6 +4,7 @@ using UnityEngine;
 public class tk2dTextMesh : MonoBehaviour
 {
 	public string text { get; set; }
+	public Color color = Color.white;
 	public int maxChars { get; set; }
 }
 
