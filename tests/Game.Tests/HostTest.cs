@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -22,6 +23,8 @@ public abstract class HostTest : IDisposable
 		Engine.Reset();
 		foreach (Type type in typeof(GameplayManagerScript).Assembly.GetTypes())
 			if (type.TypeInitializer != null && !type.ContainsGenericParameters) type.TypeInitializer.Invoke(null, null);
+		// An initial value of 0 is left out of the initializer: the substate starts undefined.
+		typeof(GameplaySubstatesManager).GetField("s_gameplaySubstate", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, GameplaySubstatesManager.gameplaySubstatesEnum.GAMEPLAY_SUBSTATE_UNDEFINED);
 	}
 
 	protected GameHost Start(string p_scene = Scenes.Boot, Action p_beforeStart = null)
