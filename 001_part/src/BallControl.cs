@@ -756,6 +756,8 @@ public class BallControl : MonoBehaviour
 		{
 			GameplayManagerScript.mInstance.GetComponent<SoundsManager>().PlayBouncyWallInitSound(transform.position);
 		}
+		if(collision.gameObject.tag == "switch")
+			GameplayManagerScript.mInstance.SwitchSwitched(collision.gameObject);
 		if(collision.gameObject.tag == "concreteBlock")
 		{
 			GameplayManagerScript.mInstance.GetComponent<SoundsManager>().PlayConcreteBlockHitSound(transform.position);

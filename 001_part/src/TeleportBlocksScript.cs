@@ -18,7 +18,7 @@ public class TeleportBlocksScript : MonoBehaviour {
 		m_InOuts = new List<GameObject>();
 		
 		foreach(Transform transform in gameObject.transform) {
-			transform.gameObject.AddComponent<TeleportInScript>();
+			transform.gameObject.AddComponent<TeleportBlocksInScript>();
 			m_InOuts.Add(transform.gameObject);
 		}
 		
