@@ -181,11 +181,12 @@ namespace UnityEngine
 		/// <summary>The file as UTF-8 text; empty when it failed.</summary>
 		public string text { get { return m_bytes == null ? "" : Encoding.UTF8.GetString(m_bytes); } }
 
-		/// <summary>A WAV file as a clip named after the file, its length from the header; null when there is none.</summary>
+		/// <summary>A WAV file as a clip named after the file, its length from the header; null when not WAV; throws when the load failed.</summary>
 		public AudioClip audioClip
 		{
 			get
 			{
+				if (error != null) throw new InvalidOperationException(error);
 				float length = m_bytes == null ? -1 : WavSeconds(m_bytes);
 				return length < 0 ? null : new AudioClip(Path.GetFileNameWithoutExtension(m_path), length);
 			}
