@@ -115,7 +115,7 @@ public static partial class Scenes
 		}
 		padControl.m_padMovementZone = Box("PadMovementZone", null, 0, -8, 11, 1, "Untagged");
 		padControl.m_padMovementZone.collider.isTrigger = true;
-		padControl.m_padChargedFX = Make("padChargedFX", pad.transform);
+		padControl.m_padChargedFX = Make("padChargedFX", null, 0, 0, -8);
 
 		// The ball waits on the pad.
 		GameObject ball = gameplay.m_initialBallObject = Make("Ball", null, 0, 0, -7);
