@@ -306,7 +306,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// Level p_level's layout: a small grid of blocks that grows with the level, with exploding, concrete and
-	/// invisible blocks mixed in from level 5 on.
+	/// invisible blocks mixed in from level 5 on (exploding ones in pairs, so their explosions chain).
 	/// </summary>
 	static GameObject LevelLayout(int p_level, Transform p_parent)
 	{
@@ -327,7 +327,7 @@ public static partial class Scenes
 				control.m_blockEnergy = 1 + row;
 				control.m_hitSfx = block.AddComponent<AudioSource>();
 				int kind = p_level >= 5 ? (row * columns + column + p_level) % 7 : 0;
-				control.m_blockType = kind == 1 ? BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE_EXPLODING
+				control.m_blockType = kind == 1 || kind == 2 ? BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE_EXPLODING
 					: kind == 3 && row * columns + column > 0 ? BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE
 					: kind == 5 ? BlockControl.blockTypesEnum.BLOCK_TYPE_INVISIBLE
 					: BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE;

@@ -5,21 +5,6 @@ using Xunit;
 
 public class GameplayStartTests : HostTest
 {
-	/// <summary>The gameplay scene on p_level as a single level (0: the campaign from the saved prefs), once play is unblocked.</summary>
-	protected GameHost Play(int p_level, Action p_prefs = null)
-	{
-		Start(Scenes.Gameplay, () =>
-		{
-			if (p_level > 0) PlayerPrefs.SetInt("singlePlayLevelToLoad", p_level);
-			if (p_prefs != null) p_prefs();
-		});
-		Run("wait 3.5");
-		return m_host;
-	}
-
-	protected static Vector3 BallVelocity { get { return Find("Ball").rigidbody.velocity; } }
-
-	static bool Playing(string p_name) { return Find(p_name).GetComponent<AudioSource>().isPlaying; }
 
 	[Fact]
 	public void PlayFromTheMenuResumesTheSavedCampaign()

@@ -13,7 +13,6 @@ public class MenuTests : HostTest
 		return m_host;
 	}
 
-	static bool Playing(string p_name) { return Find(p_name).GetComponent<AudioSource>().isPlaying; }
 
 	[Theory]
 	[InlineData(1, true)]
