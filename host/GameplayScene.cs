@@ -172,7 +172,7 @@ public static partial class Scenes
 			hudControl.m_bonusIconFillBars[i] = Make("fill", hudControl.m_bonusIcons[i].transform);
 			hudControl.m_bonusIcons[i].SetActive(false);
 		}
-		Button("hudPauseButton", hud.transform, 3, 4);
+		Button("hudPauseButton", hud.transform, 2.2f, 4.6f);
 
 		// The application control: screen fade, HUD groups, level number, launch hint.
 		ApplicationControlScript application = Make("ApplicationControl").AddComponent<ApplicationControlScript>();
@@ -282,13 +282,15 @@ public static partial class Scenes
 		return go;
 	}
 
-	/// <summary>Items of a screen in a column: "name:text" is a label (its text in a child), a plain name a button.</summary>
+	/// <summary>Items of a screen: "name:text" is a label in a column, a button a box in a row, a background behind them.</summary>
 	static void Items(MonoBehaviour p_script, Transform p_parent, params string[] p_items)
 	{
 		for (int i = 0; i < p_items.Length; i++)
 		{
 			string[] item = p_items[i].Split(':');
-			GameObject go = item.Length > 1 ? Label(item[0], item[1], p_parent, 0, 3.5f - i * 0.5f) : Button(item[0], p_parent, -3 + (i % 4) * 2, -3);
+			GameObject go = item.Length > 1 ? Label(item[0], item[1], p_parent, 0, 3.5f - i * 0.5f)
+				: item[0].ToLower().Contains("button") || item[0] == "disableAds" ? Button(item[0], p_parent, -3 + (i % 4) * 2, -3)
+				: Make(item[0], p_parent, 0, 0, 0.5f);
 			FieldInfo f = p_script.GetType().GetField("m_" + item[0]);
 			if (f != null) f.SetValue(p_script, go);
 		}
