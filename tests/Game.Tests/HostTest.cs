@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,9 +21,33 @@ public abstract class HostTest : IDisposable
 		Application.systemLanguage = SystemLanguage.English;
 		Screen.width = 480;
 		Screen.height = 800;
-		// Each test is a fresh run of the game: its scripts' statics start over.
-		foreach (Type type in typeof(GameplayManagerScript).Assembly.GetTypes())
-			if (type.TypeInitializer != null && !type.ContainsGenericParameters) type.TypeInitializer.Invoke(null, null);
+		// Each test is a fresh run of the game: its scripts' statics start over. The runtime does not run a type
+		// initializer twice, so the first test takes their starting values and every test puts copies back.
+		if (s_initialStatics == null)
+		{
+			s_initialStatics = new Dictionary<FieldInfo, object>();
+			foreach (Type type in typeof(GameplayManagerScript).Assembly.GetTypes())
+				if (!type.ContainsGenericParameters)
+					foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral) s_initialStatics[f] = Copy(f.GetValue(null));
+		}
+		foreach (KeyValuePair<FieldInfo, object> pair in s_initialStatics)
+		{
+			object now = pair.Key.GetValue(null);
+			if (!pair.Key.IsInitOnly) pair.Key.SetValue(null, Copy(pair.Value));
+			else if (now is IList && !(now is Array)) { ((IList)now).Clear(); foreach (object o in (IList)pair.Value) ((IList)now).Add(o); }
+			else if (now is IDictionary) { ((IDictionary)now).Clear(); foreach (DictionaryEntry e in (IDictionary)pair.Value) ((IDictionary)now).Add(e.Key, e.Value); }
+		}
+	}
+
+	static Dictionary<FieldInfo, object> s_initialStatics;
+
+	/// <summary>A fresh copy of a collection (so the kept starting value is never changed); other values as they are.</summary>
+	static object Copy(object p_value)
+	{
+		if (p_value is Array) return ((Array)p_value).Clone();
+		if (p_value is IList || p_value is IDictionary) return Activator.CreateInstance(p_value.GetType(), p_value);
+		return p_value;
 	}
 
 	protected GameHost Start(string p_scene = Scenes.Boot, Action p_beforeStart = null)
