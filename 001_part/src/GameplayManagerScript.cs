@@ -1022,7 +1022,6 @@ public class GameplayManagerScript : MonoBehaviour
 		m_magnetUsedOnLevel = true;
 		
 		m_magnetActivationsCounter++;
-		m_magnetActivationsCounter++;
 	}
 	
 	public	void BonusActivated()

@@ -28,6 +28,14 @@ public class HUDConrolScript : MonoBehaviour
 	/// </summary>
 	public bool m_countMagneticBallTime = false;
 	
+	/// <summary>
+	/// Seconds the player's magnet lasts once it has destroyed a block; the shop's longer magnet
+	/// (m_longerMagnetActive saved) makes it m_longerMagnetTime.
+	/// </summary>
+	public float m_magnetTime = 5.0f;
+	public float m_longerMagnetTime = 10.0f;
+	private float m_magnetTimeCounted = 0.0f;
+	
 	private float m_fillBarWidth = 1.0f;
 	private float[] m_bonusFillBarWidths;
 	
@@ -82,6 +90,44 @@ public class HUDConrolScript : MonoBehaviour
 	public void SetBonusFillPrecentage(int p_bonusType, float p_elapsed)
 	{
 		SetFill(m_bonusIconFillBars[p_bonusType], m_bonusFillBarWidths[p_bonusType], 1.0f - p_elapsed);
+	}
+	
+	/// <summary>
+	/// The HUD's magnet button: the ball homes on the nearest block it can hit until the magnet's time
+	/// ends. A press while the ball is magnetic already does nothing.
+	/// </summary>
+	public void MagnetButtonPressed()
+	{
+		if(BallControl.s_isMagnetic)
+		{
+			return;
+		}
+		BallControl.SetMagnetic(true);
+		GameplayManagerScript.mInstance.MagnetActivated();
+		m_magnetTimeCounted = 0.0f;
+	}
+	
+	/// <summary>
+	/// The magnet's time counts from the first block it destroys. A lost life or a new level resets the
+	/// ball, which ends the magnet and its count.
+	/// </summary>
+	void Update()
+	{
+		if(BallControl.s_isMagnetic == false)
+		{
+			m_countMagneticBallTime = false;
+			return;
+		}
+		if(m_countMagneticBallTime)
+		{
+			m_magnetTimeCounted += Time.deltaTime;
+			float limit = PlayerPrefs.GetInt("m_longerMagnetActive") != 0 ? m_longerMagnetTime : m_magnetTime;
+			if(m_magnetTimeCounted >= limit)
+			{
+				BallControl.SetMagnetic(false);
+				m_countMagneticBallTime = false;
+			}
+		}
 	}
 	
 	/// <summary>

@@ -31,6 +31,12 @@ public class LevelControl : MonoBehaviour
 	public GameObject[] m_levelBounds;
 	public GameObject m_bottomBound;
 	
+	/// <summary>
+	/// By level, the per-mille spawn probability of each bonus type (BonusControl.BONUS_TYPE_*); 0 is not
+	/// offered. Only types that have a pickup object are listed.
+	/// </summary>
+	public int[][] m_bonusProbabilities;
+	
 	public float m_initialBallForce = 4500.0f;
 	public float m_ballForceIncreasingFactor = 0.0001f;
 	
@@ -73,6 +79,16 @@ public class LevelControl : MonoBehaviour
 			}
 		}
 		s_initialBlocksCount = s_blocksPool.Count;
+		
+		// BonusControl.Reset has cleared the availability already (StopGameplay runs before this).
+		int[] probabilities = m_bonusProbabilities[GameplayManagerScript.mInstance.GetCurrentLevel()];
+		for(int i = 0; i < probabilities.Length; i++)
+		{
+			if(probabilities[i] > 0)
+			{
+				GetComponent<BonusControl>().SetBonusAvailableOnLevel(i, probabilities[i]);
+			}
+		}
 		
 		s_initialBallForce = m_initialBallForce;
 		s_ballForceIncreasingFactor = m_ballForceIncreasingFactor;

@@ -36,6 +36,11 @@ public class PadControl : MonoBehaviour
 	
 	public float m_colorChangeTime = 0.3f;
 	
+	/// <summary>
+	/// The normal form's width scale when the shop's big paddle is on (m_bigPaddleActive saved).
+	/// </summary>
+	public float m_bigPaddleScale = 1.3f;
+	
 	private Vector3 m_startPosition;
 	private Color m_baseColor;
 	private bool m_leftButtonPressed = false;
@@ -46,6 +51,12 @@ public class PadControl : MonoBehaviour
 	{
 		m_startPosition = transform.position;
 		m_baseColor = m_padObjects[PAD_TYPE_NORMAL].renderer.material.color;
+		if(PlayerPrefs.GetInt("m_bigPaddleActive") != 0)
+		{
+			Vector3 scale = m_padObjects[PAD_TYPE_NORMAL].transform.localScale;
+			scale.x = m_bigPaddleScale;
+			m_padObjects[PAD_TYPE_NORMAL].transform.localScale = scale;
+		}
 	}
 	
 	void Update()
