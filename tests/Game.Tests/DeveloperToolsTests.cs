@@ -12,13 +12,6 @@ public class DeveloperToolsTests : HostTest, IDisposable
 
 	readonly string m_drive = Path.Combine(Path.GetTempPath(), "drive_c_" + Guid.NewGuid().ToString("N"));
 
-	/// <summary>The substate is a static at its default value, which HostTest's fresh start does not reach.</summary>
-	public DeveloperToolsTests()
-	{
-		typeof(GameplaySubstatesManager).GetField("s_gameplaySubstate", BindingFlags.Static | BindingFlags.NonPublic)
-			.SetValue(null, GameplaySubstatesManager.gameplaySubstatesEnum.GAMEPLAY_SUBSTATE_UNDEFINED);
-	}
-
 	/// <summary>A settings entry as the loader reads it.</summary>
 	static string Entry(string p_file, string p_rolloff)
 	{
