@@ -10,10 +10,7 @@ public class GameplayMenuTests : HostTest
 	void FinishLevel(float p_wait = 4)
 	{
 		Run("touch 240 200 2");
-		foreach (GameObject block in LevelControl.s_blocksPool.ToList())
-			while (block.GetComponent<BlockControl>().m_blockType != BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE && block.GetComponent<BlockControl>().m_blockEnergy > 0)
-				Run("collide Ball " + block.name);
-		Run("wait " + p_wait);
+		DestroyAllBlocks(p_wait);
 	}
 
 	static AudioSource Music { get { return Find("musicTrack1").GetComponent<AudioSource>(); } }

@@ -7,15 +7,6 @@ public class GameplayPlayTests : HostTest
 {
 	static int BlocksLeft { get { return GameplayManagerScript.mInstance.GetComponent<LevelControl>().m_blocksLeft; } }
 
-	/// <summary>Hits every destroyable block until it goes; the last one finishes the level.</summary>
-	void DestroyAllBlocks()
-	{
-		foreach (GameObject block in LevelControl.s_blocksPool.ToList())
-			while (block.GetComponent<BlockControl>().m_blockType != BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE && block.GetComponent<BlockControl>().m_blockEnergy > 0)
-				Run("collide Ball " + block.name);
-		Run("wait 4");
-	}
-
 	[Fact]
 	public void ThePadSendsTheBallOffAtAnAngleThatGrowsWithTheOffsetAndCountsEachBounce()
 	{

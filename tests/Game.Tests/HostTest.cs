@@ -95,6 +95,15 @@ public abstract class HostTest : IDisposable
 
 	protected static Vector3 BallVelocity { get { return Find("Ball").rigidbody.velocity; } }
 
+	/// <summary>Hits every destroyable block until it goes; the last one finishes the level.</summary>
+	protected void DestroyAllBlocks(float p_wait = 4)
+	{
+		foreach (GameObject block in LevelControl.s_blocksPool.ToList())
+			while (block.GetComponent<BlockControl>().m_blockType != BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE && block.GetComponent<BlockControl>().m_blockEnergy > 0)
+				Run("collide Ball " + block.name);
+		Run("wait " + p_wait);
+	}
+
 	protected static bool Playing(string p_name) { return Find(p_name).GetComponent<AudioSource>().isPlaying; }
 
 	public void Dispose() { Engine.Output = Console.Out; }
