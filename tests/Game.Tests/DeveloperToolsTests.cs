@@ -92,8 +92,8 @@ public class DeveloperToolsTests : HostTest, IDisposable
 	[Fact]
 	public void DebugButtonsDoWhatTheirTagsSay()
 	{
-		Start(Scenes.Gameplay, () => PlayerPrefs.SetInt("singlePlayLevelToLoad", 3));
-		Run("wait 4");
+		base.Play(3);
+		Run("wait 0.5");
 		GameObject[] hidden = Engine.Objects.Where(go => go.GetComponent<HUDButtonsControl>() != null && (go.name.Contains("Bonus") || go.name.Contains("Camera"))).ToArray();
 		Assert.Equal(16, hidden.Length);
 		Assert.All(hidden, go => Assert.False(go.activeSelf));

@@ -7,8 +7,8 @@ public class ScriptedLevelTests : HostTest
 	/// <summary>Plays the level as a single level and launches the ball (level 1 first ends the tutorial's step 1).</summary>
 	void Launch(int p_level)
 	{
-		Start(Scenes.Gameplay, () => PlayerPrefs.SetInt("singlePlayLevelToLoad", p_level));
-		Run("wait 3.5", "touch 240 200 2", "wait 0.1");
+		Play(p_level);
+		Run("touch 240 200 2", "wait 0.1");
 		if (p_level == 1) Run("touch 240 200 2", "wait 0.1");
 	}
 
