@@ -147,7 +147,7 @@ public class GameHost
 			return true;
 		}
 		Bounds boundsA = a.collider.bounds, boundsB = b.collider.bounds;
-		Vector3 onA = Closest(boundsA, boundsB.center), onB = Closest(boundsB, boundsA.center);
+		Vector3 onA = boundsA.ClosestPoint(boundsB.center), onB = boundsB.ClosestPoint(boundsA.center);
 		Vector3 point = (onA + onB) * 0.5f;
 		Vector3 normal = boundsA.center - onB;
 		if (normal.magnitude < 1e-4f) normal = boundsA.center - boundsB.center;
@@ -160,13 +160,6 @@ public class GameHost
 		b.SendMessage("OnCollisionEnter", new Collision(a.collider, velocityA - velocityB, new[] { new ContactPoint(point, -normal) }));
 		Frame();
 		return true;
-	}
-
-	static Vector3 Closest(Bounds p_bounds, Vector3 p_point)
-	{
-		return new Vector3(Math.Max(p_bounds.min.x, Math.Min(p_bounds.max.x, p_point.x)),
-			Math.Max(p_bounds.min.y, Math.Min(p_bounds.max.y, p_point.y)),
-			Math.Max(p_bounds.min.z, Math.Min(p_bounds.max.z, p_point.z)));
 	}
 
 	/// <summary>A button squashed to nothing (scaled off) is not on screen.</summary>

@@ -240,7 +240,7 @@ namespace UnityEngine
 			return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
 		}
 
-		internal Vector3 ClosestPoint(Vector3 p)
+		public Vector3 ClosestPoint(Vector3 p)
 		{
 			return new Vector3(Math.Max(min.x, Math.Min(max.x, p.x)), Math.Max(min.y, Math.Min(max.y, p.y)), Math.Max(min.z, Math.Min(max.z, p.z)));
 		}
