@@ -1,5 +1,5 @@
 // The gameplay scene's bonus part: the pickup templates BonusControl clones, the seal-gap object in each level
-// layout, the frog-view camera, the bonus icons' names, each level's bonus table and the HUD's magnet button.
+// layout, the bonus icons' names, each level's bonus table and the HUD's magnet button.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -34,18 +34,6 @@ public static partial class Scenes
 		foreach (FieldInfo f in typeof(BonusControl).GetFields(BindingFlags.Public | BindingFlags.Static))
 			if (f.Name.StartsWith("BONUS_TYPE_"))
 				hud.m_bonusIcons[(int)f.GetValue(null)].AddComponent<tk2dTextMesh>().text = f.Name.Substring(11).ToLowerInvariant().Replace('_', ' ');
-
-		// The frog view: a second main camera beside the first, off until the bonus turns to it; it looks
-		// along the floor from the first camera's place.
-		GameObject frog = Make("Frog Camera", p_gameplay.m_mainCamera.transform.parent);
-		frog.tag = "MainCamera";
-		frog.AddComponent<Camera>();
-		frog.AddComponent<SmoothRorationChange>();
-		frog.AddComponent<ObjectShake>();
-		frog.transform.localPosition = p_gameplay.m_mainCamera.transform.localPosition;
-		frog.transform.localEulerAngles = new Vector3(15, 0, 0);
-		frog.SetActive(false);
-		p_bonus.m_frogCamera = frog;
 
 		// Each level's layout: a seal-gap wall between the pad and the bottom bound (hidden until the bonus),
 		// and the level's bonus table: two types on level 1, one more every third level.

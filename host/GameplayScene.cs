@@ -229,11 +229,21 @@ public static partial class Scenes
 		bonus.m_HUD = hud;
 		bonus.m_mainCamera = camera;
 		bonus.m_currentLevelLayout = gameplay.m_currentLevelLayout;
+		// The frog view: a second main camera beside the first, off until the bonus turns to it; it looks
+		// along the floor from the first camera's place.
+		GameObject frog = Make("Frog Camera", group.transform);
+		frog.tag = "MainCamera";
+		frog.AddComponent<Camera>();
+		frog.AddComponent<SmoothRorationChange>();
+		frog.AddComponent<ObjectShake>();
+		frog.transform.localPosition = camera.transform.localPosition;
+		frog.transform.localEulerAngles = new Vector3(15, 0, 0);
+		frog.SetActive(false);
+		bonus.m_frogCamera = frog;
 		Wire(bonus, manager.transform);
 		foreach (FieldInfo f in typeof(BonusControl).GetFields())
 			if (f.Name.StartsWith("m_pickableBonusItem_") || f.Name == "m_thunderStrike")
 				((GameObject)f.GetValue(bonus)).SetActive(false);
-		bonus.m_frogCamera = null;
 		gameplay.m_ads = Make("Ads");
 		gameplay.m_ads.AddComponent<UnityAds>();
 		gameplay.m_ads.AddComponent<AdMobAds>();

@@ -82,11 +82,12 @@ public class LevelControl : MonoBehaviour
 		
 		// BonusControl.Reset has cleared the availability already (StopGameplay runs before this).
 		int[] probabilities = m_bonusProbabilities[GameplayManagerScript.mInstance.GetCurrentLevel()];
+		BonusControl bonusControl = GetComponent<BonusControl>();
 		for(int i = 0; i < probabilities.Length; i++)
 		{
 			if(probabilities[i] > 0)
 			{
-				GetComponent<BonusControl>().SetBonusAvailableOnLevel(i, probabilities[i]);
+				bonusControl.SetBonusAvailableOnLevel(i, probabilities[i]);
 			}
 		}
 		
