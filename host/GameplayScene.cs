@@ -316,6 +316,23 @@ public static partial class Scenes
 		popup.SetActive(false);
 	}
 
+	/// <summary>A destroyable block of energy 1 on the floor, with its materials and hit sound.</summary>
+	static GameObject Block(string p_name, Transform p_parent, float p_x, float p_z)
+	{
+		GameObject block = Box(p_name, p_parent, p_x, p_z, 1.5f, 0.8f, "destroyableBlock");
+		block.AddComponent<Rigidbody>().mass = 50;
+		// The blocks rest on the floor: they are pushed over it, never through it.
+		block.rigidbody.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
+		BlockControl control = block.AddComponent<BlockControl>();
+		control.m_resetRigidbodyConstraints = false;
+		control.m_blockType = BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE;
+		control.m_blockEnergy = 1;
+		control.m_hitSfx = block.AddComponent<AudioSource>();
+		foreach (FieldInfo f in typeof(BlockControl).GetFields())
+			if (f.FieldType == typeof(Material)) f.SetValue(control, new Material { name = f.Name.Substring(2) });
+		return block;
+	}
+
 	/// <summary>
 	/// Level p_level's layout: a small grid of blocks that grows with the level, with exploding, concrete and
 	/// invisible blocks mixed in from level 5 on (exploding ones in pairs, so their explosions chain).
@@ -328,24 +345,16 @@ public static partial class Scenes
 		for (int row = 0; row < rows; row++)
 			for (int column = 0; column < columns; column++)
 			{
-				GameObject block = Box("Block" + (row * columns + column + 1), layout.transform, (column - (columns - 1) / 2f) * 2f, 6 - row * 1.5f, 1.5f, 0.8f, "destroyableBlock");
+				GameObject block = Block("Block" + (row * columns + column + 1), layout.transform, (column - (columns - 1) / 2f) * 2f, 6 - row * 1.5f);
 				block.AddComponent<ID>().m_ID = ++id;
-				Rigidbody body = block.AddComponent<Rigidbody>();
-				body.mass = 50;
-				// The blocks rest on the floor: they are pushed over it, never through it.
-				body.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
-				BlockControl control = block.AddComponent<BlockControl>();
-				control.m_resetRigidbodyConstraints = false;
+				BlockControl control = block.GetComponent<BlockControl>();
 				control.m_blockEnergy = 1 + row;
-				control.m_hitSfx = block.AddComponent<AudioSource>();
 				int kind = p_level >= 5 ? (row * columns + column + p_level) % 7 : 0;
 				control.m_blockType = kind == 1 || kind == 2 ? BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE_EXPLODING
 					: kind == 3 && row * columns + column > 0 ? BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE
 					: kind == 5 ? BlockControl.blockTypesEnum.BLOCK_TYPE_INVISIBLE
 					: BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE;
-				if (control.m_blockType == BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE) body.constraints = RigidbodyConstraints.FreezeAll;
-				foreach (FieldInfo f in typeof(BlockControl).GetFields())
-					if (f.FieldType == typeof(Material)) f.SetValue(control, new Material { name = f.Name.Substring(2) });
+				if (control.m_blockType == BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE) block.rigidbody.constraints = RigidbodyConstraints.FreezeAll;
 			}
 		return layout;
 	}

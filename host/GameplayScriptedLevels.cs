@@ -180,22 +180,6 @@ public static partial class Scenes
 		controller.m_actionObjects = p_actions;
 	}
 
-	/// <summary>A destroyable block like the layouts' own, resting on the floor.</summary>
-	static GameObject Block(string p_name, Transform p_parent, float p_x, float p_z)
-	{
-		GameObject block = Box(p_name, p_parent, p_x, p_z, 1.5f, 0.8f, "destroyableBlock");
-		block.AddComponent<Rigidbody>().mass = 50;
-		block.rigidbody.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
-		BlockControl control = block.AddComponent<BlockControl>();
-		control.m_resetRigidbodyConstraints = false;
-		control.m_blockType = BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE;
-		control.m_blockEnergy = 1;
-		control.m_hitSfx = block.AddComponent<AudioSource>();
-		foreach (System.Reflection.FieldInfo f in typeof(BlockControl).GetFields())
-			if (f.FieldType == typeof(Material)) f.SetValue(control, new Material { name = f.Name.Substring(2) });
-		return block;
-	}
-
 	/// <summary>A rigidbody that stays where it is put unless something moves it.</summary>
 	static Rigidbody Still(GameObject p_object)
 	{
