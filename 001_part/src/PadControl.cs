@@ -96,7 +96,7 @@ public class PadControl : MonoBehaviour
 	/// </summary>
 	private float GetSensitivityFactor()
 	{
-		int sensitivity = ApplicationInitialSetup.s_sensitivitySettings;
+		int sensitivity = PlayerPrefs.GetInt("s_sensitivitySettings");
 		if(sensitivity == 0)
 		{
 			sensitivity = 2;

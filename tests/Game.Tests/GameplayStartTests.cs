@@ -80,7 +80,7 @@ public class GameplayStartTests : HostTest
 	[InlineData(4, 5.5f)]
 	public void ADragMovesThePadWithTheBallInsideItsZone(int p_sensitivity, float p_x)
 	{
-		Play(2, () => ApplicationInitialSetup.s_sensitivitySettings = p_sensitivity);
+		Play(2, () => PlayerPrefs.SetInt("s_sensitivitySettings", p_sensitivity));
 		Run("swipe 100 200 250 200", "wait 0.1");
 		Assert.Equal(p_x, Find("Pad").transform.position.x, 3);
 		Assert.Equal(p_x, Find("Ball").transform.position.x, 3);
