@@ -64,7 +64,9 @@ public class LevelControl : MonoBehaviour
 			Destroy(child.gameObject);
 		}
 		
-		GameObject layout = Instantiate(m_levelLayouts[GameplayManagerScript.mInstance.GetCurrentLevel()], m_currentLevelLayout.transform.position, m_currentLevelLayout.transform.rotation) as GameObject;
+		// A level past the last layout (a finished campaign played on) is built from the last one.
+		int levelIndex = Mathf.Min(GameplayManagerScript.mInstance.GetCurrentLevel(), m_levelLayouts.Length - 1);
+		GameObject layout = Instantiate(m_levelLayouts[levelIndex], m_currentLevelLayout.transform.position, m_currentLevelLayout.transform.rotation) as GameObject;
 		layout.transform.parent = m_currentLevelLayout.transform;
 		layout.SetActive(true);
 		
@@ -81,7 +83,7 @@ public class LevelControl : MonoBehaviour
 		s_initialBlocksCount = s_blocksPool.Count;
 		
 		// BonusControl.Reset has cleared the availability already (StopGameplay runs before this).
-		int[] probabilities = m_bonusProbabilities[GameplayManagerScript.mInstance.GetCurrentLevel()];
+		int[] probabilities = m_bonusProbabilities[levelIndex];
 		BonusControl bonusControl = GetComponent<BonusControl>();
 		for(int i = 0; i < probabilities.Length; i++)
 		{

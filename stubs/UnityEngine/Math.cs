@@ -203,6 +203,7 @@ namespace UnityEngine
 		public static float Clamp(float p_value, float p_min, float p_max) { return Math.Max(p_min, Math.Min(p_max, p_value)); }
 		public static float Clamp01(float p_value) { return Clamp(p_value, 0, 1); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+		public static int Min(int a, int b) { return Math.Min(a, b); }
 	}
 
 	public static class Random

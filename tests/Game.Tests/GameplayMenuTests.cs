@@ -112,6 +112,15 @@ public class GameplayMenuTests : HostTest
 	}
 
 	[Fact]
+	public void ACampaignSavedPastTheLastLevelPlaysOnTheLastLevelsLayout()
+	{
+		Play(0, () => PlayerPrefs.SetInt("m_levelToLoad", 61));
+		Assert.Equal("GAMEPLAY_SUBSTATE_MAIN_GAMEPLAY", Shown("substate"));
+		Assert.Equal("61, blocks left: 13", Shown("level"));
+		Assert.DoesNotContain("Exception", Log);
+	}
+
+	[Fact]
 	public void NextLevelNotAvailableContinuesTheCampaignThere()
 	{
 		Play(5, () => { PlayerPrefs.SetInt("campaingProgress", 3); PlayerPrefs.SetInt("m_lives", 2); });
