@@ -42,13 +42,14 @@ public static partial class Scenes
 		new[] { 0f, 11.5f, 15f, 1f },
 	};
 
-	/// <summary>The bounds outside the walls; the last one, just behind the pad, is the bottom one.</summary>
+	/// <summary>The bounds outside the walls, a closed ring 40 deep, so a block pushed out at any speed an explosion
+	/// gives is inside one when its next area check comes; the last one, just behind the pad, is the bottom one.</summary>
 	static readonly float[][] s_bounds =
 	{
-		new[] { -10f, 0f, 5f, 40f },
-		new[] { 10f, 0f, 5f, 40f },
-		new[] { 0f, 14.5f, 25f, 5f },
-		new[] { 0f, -15.5f, 25f, 5f },
+		new[] { -27.5f, 0f, 40f, 106f },
+		new[] { 27.5f, 0f, 40f, 106f },
+		new[] { 0f, 32f, 95f, 40f },
+		new[] { 0f, -33f, 95f, 40f },
 		new[] { 0f, -11.5f, 25f, 1f },
 	};
 
@@ -155,6 +156,7 @@ public static partial class Scenes
 		gameplay.m_hudCamera = substates.m_UICamera = ui;
 		gameplay.m_cameraTrgetToFollow = Make("CameraTarget", null, 0, 0, 0);
 		gameplay.m_cameraTrgetToFollow.AddComponent<CameraTargetControl>();
+		camera.AddComponent<LookAtTarget>().m_target = gameplay.m_cameraTrgetToFollow.transform;
 
 		// The HUD: score, lives, multiplier and its bar, bonus icons, the pause button.
 		GameObject hud = gameplay.mHUDControl = s_made["HUD"] = Make("HUD", ui.transform, 0, 0, 10);

@@ -107,8 +107,9 @@ namespace UnityEngine
 		FreezeAll = 126
 	}
 
-	/// <summary>Holds velocity and mass; forces change the velocity at once. The engine loop moves the body by its
-	/// velocity in each fixed step (after gravity when useGravity), except along frozen position axes.</summary>
+	/// <summary>Holds velocity and mass; added forces are kept and change the velocity at the next fixed step, as the
+	/// engine's. The engine loop moves the body by its velocity in each fixed step (after gravity when useGravity),
+	/// except along frozen position axes; a body moving down onto a collider without a rigidbody stops on its top.</summary>
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
@@ -116,12 +117,13 @@ namespace UnityEngine
 		public float mass = 1;
 		public bool useGravity = true;
 		public RigidbodyConstraints constraints;
+		Vector3 m_pendingVelocity, m_pendingAngularVelocity;
 
-		public void AddForce(Vector3 p_force, ForceMode p_mode = ForceMode.Force) { velocity += Change(p_force, p_mode); }
+		public void AddForce(Vector3 p_force, ForceMode p_mode = ForceMode.Force) { m_pendingVelocity += Change(p_force, p_mode); }
 		public void AddForce(float x, float y, float z, ForceMode p_mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), p_mode); }
 
-		/// <summary>Changes the angular velocity; the mass stands in for the inertia tensor.</summary>
-		public void AddTorque(float x, float y, float z, ForceMode p_mode = ForceMode.Force) { angularVelocity += Change(new Vector3(x, y, z), p_mode); }
+		/// <summary>Changes the angular velocity at the next fixed step; the mass stands in for the inertia tensor.</summary>
+		public void AddTorque(float x, float y, float z, ForceMode p_mode = ForceMode.Force) { m_pendingAngularVelocity += Change(new Vector3(x, y, z), p_mode); }
 
 		/// <summary>Pushes away from the centre (pulls when the force is negative), falling off linearly to zero at the
 		/// radius; a radius of 0 applies the full force at any distance.</summary>
@@ -146,12 +148,33 @@ namespace UnityEngine
 
 		internal void Step(float p_seconds)
 		{
+			velocity += m_pendingVelocity;
+			angularVelocity += m_pendingAngularVelocity;
+			m_pendingVelocity = m_pendingAngularVelocity = Vector3.zero;
 			if (useGravity) velocity += Physics.gravity * p_seconds;
 			int frozen = (int)constraints;
 			if ((frozen & 2) != 0) velocity.x = 0;
 			if ((frozen & 4) != 0) velocity.y = 0;
 			if ((frozen & 8) != 0) velocity.z = 0;
 			transform.position += velocity * p_seconds;
+			if (velocity.y < 0 && collider != null) Land(velocity.y * p_seconds);
+		}
+
+		/// <summary>Puts the body on top of a still collider whose top its bottom has just passed (p_drop, negative),
+		/// where its centre is over that collider.</summary>
+		void Land(float p_drop)
+		{
+			Bounds own = collider.bounds;
+			Vector3 centre = own.center;
+			foreach (Collider c in Physics.Colliders())
+			{
+				Bounds b = c.bounds;
+				if (c.isTrigger || c.rigidbody != null || centre.x < b.min.x || centre.x > b.max.x || centre.z < b.min.z || centre.z > b.max.z
+					|| own.min.y > b.max.y || own.min.y - p_drop < b.max.y - 0.001f) continue;
+				transform.position += new Vector3(0, b.max.y - own.min.y, 0);
+				velocity.y = 0;
+				return;
+			}
 		}
 	}
 
@@ -237,7 +260,7 @@ namespace UnityEngine
 		/// <summary>A contact filter; contacts come from the host here, so nothing is kept.</summary>
 		public static void IgnoreCollision(Collider p_a, Collider p_b) { }
 
-		static List<Collider> Colliders()
+		internal static List<Collider> Colliders()
 		{
 			List<Collider> all = new List<Collider>();
 			foreach (GameObject go in Engine.s_objects.ToArray())

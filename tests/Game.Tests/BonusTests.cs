@@ -162,14 +162,13 @@ public class BonusTests : HostTest
 		Bonus.SetBonusActive(BonusControl.BONUS_TYPE_FROG_VIEW, false);
 		Run("wait 1.5");
 		Assert.Equal("Main Camera", Camera.main.name);
-		Assert.Equal(45f, Camera.main.transform.localEulerAngles.x, 1);
 	}
 
 	[Theory]
 	[InlineData(0, 2)]
 	[InlineData(1, 3)]
 	[InlineData(13, 5)]
-	public void AMultiballEndsAtOneBallLeft(int p_type, int p_balls)
+	public void AMultiballsBallsAllFlyAndItEndsAtOneBallLeft(int p_type, int p_balls)
 	{
 		Play(true);
 		Run("wait 0.5");
@@ -177,6 +176,7 @@ public class BonusTests : HostTest
 		Run("wait 0.1");
 		GameObject[] balls = BallControl.s_ballsPool.Where(b => b != null && b.activeInHierarchy).ToArray();
 		Assert.Equal(p_balls, balls.Length);
+		Assert.All(balls, b => Assert.True(b.rigidbody.velocity.magnitude > 1));
 		foreach (GameObject ball in balls.Skip(2)) ball.SetActive(false);
 		Run("wait 0.1");
 		Assert.True(Bonus.GetBonusActive(p_type));

@@ -39,6 +39,17 @@ public class GameplayPlayTests : HostTest
 	}
 
 	[Fact]
+	public void ABlockPushedFastOutOfTheFieldIsDestroyed()
+	{
+		Play(60);
+		int left = BlocksLeft;
+		LevelControl.s_blocksPool.First(b => b.GetComponent<BlockControl>().m_blockType == BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE)
+			.rigidbody.velocity = new Vector3(-20, 0, 0);
+		Run("wait 2");
+		Assert.Equal(left - 1, BlocksLeft);
+	}
+
+	[Fact]
 	public void BlocksTakeHitsByTypeAndExplodingOnesChain()
 	{
 		Play(7);

@@ -96,6 +96,9 @@ public class ScriptedLevelTests : HostTest
 		Assert.True(Playing("blockChangeSound"));
 		Run("wait 2");
 		Assert.Equal(BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE, Live("ChangerBlock2").GetComponent<BlockControl>().GetBlockType());
+		// The dropped blocks lie on the floor.
+		Assert.True(Live("DropperBlock1").activeSelf);
+		Assert.Equal(0f, Live("DropperBlock1").transform.position.y, 3);
 	}
 
 	[Fact]
