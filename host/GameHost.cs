@@ -130,6 +130,7 @@ public class GameHost
 	/// The physics engine reports that A touched B: for a collision, A bounces off B (its velocity mirrored on
 	/// the contact normal, from B toward A) and both sides get OnCollisionEnter with the contact point between
 	/// them and the other's velocity relative to theirs; for a trigger, A entered trigger B, both are told.
+	/// A switched-off collider takes no contact.
 	/// </summary>
 	bool Contact(string p_a, string p_b, bool p_collision)
 	{
@@ -137,6 +138,11 @@ public class GameHost
 		if (a == null || b == null || a.collider == null || b.collider == null)
 		{
 			Engine.Log("no such object with a collider: " + (a == null || a.collider == null ? p_a : p_b));
+			return true;
+		}
+		if (!a.collider.enabled || !b.collider.enabled)
+		{
+			Engine.Log("collider switched off: " + (a.collider.enabled ? p_b : p_a));
 			return true;
 		}
 		if (!p_collision)
@@ -205,6 +211,8 @@ public class GameHost
 			tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
 			if (text != null && text.color.a > 0 && !buttons.Contains(go.transform.parent != null ? go.transform.parent.gameObject : null))
 				lines.Add("text " + go.name + ": " + text.text);
+			else if (go.guiText != null && go.guiText.enabled)
+				lines.Add("text " + go.name + ": " + go.guiText.text);
 		}
 		if (GameplayManagerScript.mInstance != null)
 		{
