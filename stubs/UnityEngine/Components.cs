@@ -142,7 +142,7 @@ namespace UnityEngine
 			{
 			case ForceMode.Impulse: return p_force * (1 / mass);
 			case ForceMode.VelocityChange: return p_force;
-			default: return p_force * (Time.deltaTime / mass);
+			default: return p_force * (Engine.FixedStep / mass); // a force acts for one fixed step, from Update too
 			}
 		}
 

@@ -98,7 +98,8 @@ namespace UnityEngine
 				foreach (Component c in go.m_components.ToArray())
 					if (go.activeInHierarchy) Wake(c);
 			if (operation != null) operation.m_isDone = true;
-			foreach (Behaviour b in LiveBehaviours())
+			// The new scene's objects get it too, after Awake and before their Start.
+			foreach (Behaviour b in LiveBehaviours(false))
 				Send(b, "OnLevelWasLoaded", s_sceneOrder.IndexOf(name));
 		}
 
@@ -143,14 +144,14 @@ namespace UnityEngine
 			foreach (Behaviour b in LiveBehaviours()) Send(b, "OnApplicationPause", p_paused);
 		}
 
-		static List<Behaviour> LiveBehaviours()
+		static List<Behaviour> LiveBehaviours(bool p_startedOnly = true)
 		{
 			List<Behaviour> live = new List<Behaviour>();
 			foreach (GameObject go in s_objects.ToArray())
 				foreach (Component c in go.m_components.ToArray())
 				{
 					Behaviour b = c as Behaviour;
-					if (b != null && b.m_live && b.m_started && !b.m_destroyed) live.Add(b);
+					if (b != null && b.m_live && (b.m_started || !p_startedOnly) && !b.m_destroyed) live.Add(b);
 				}
 			return live;
 		}
