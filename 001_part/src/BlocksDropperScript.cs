@@ -140,7 +140,7 @@ public class BlocksDropperScript : DefaultAction {
 				if(m_blocksAttached.Length > 0){
 					for(int p_i = 0; p_i < m_blocksAttached.Length; p_i++){
 						if(!m_alreadyDropped[p_i]){
-							m_blocksAttached[p_i].transform.Translate(p_translation);
+							m_blocksAttached[p_i].transform.Translate(p_translation, Space.World);
 						}
 					}
 				}
@@ -166,11 +166,10 @@ public class BlocksDropperScript : DefaultAction {
 							
 							if(m_randomizeStartPositionSlightly){
 								// Sideways impulse is within plus or minus 1.2 times mass; the
-								// vertical one is -m_kickOutForce here but +m_kickOutForce in the
-								// other branch.
+								// vertical one is m_kickOutForce, as in the other branch.
 								m_blocksAttached[p_i].rigidbody.AddForce(
 									(Random.Range(-m_blocksAttached[p_i].rigidbody.mass*1.2f, m_blocksAttached[p_i].rigidbody.mass*1.2f)),
-									(-m_kickOutForce),
+									(m_kickOutForce),
 									(Random.Range(-m_blocksAttached[p_i].rigidbody.mass*1.2f, m_blocksAttached[p_i].rigidbody.mass*1.2f)),
 									ForceMode.Impulse
 								);

@@ -91,9 +91,8 @@ public class BlocksTypeChanger : DefaultAction {
 		int p_count = 0;
 		if(m_changeAllBlocks){
 			foreach (GameObject p_block in LevelControl.s_blocksPool){
-				// Every pooled block must have an entry from InitAction; the cast fails for a
-				// block never recorded.
-				if(p_block.GetComponent<BlockControl>().GetBlockType() != (BlockControl.blockTypesEnum)m_initialBlockTypes[p_block]){
+				// Only blocks that InitAction recorded are restored.
+				if(m_initialBlockTypes.ContainsKey(p_block) && p_block.GetComponent<BlockControl>().GetBlockType() != (BlockControl.blockTypesEnum)m_initialBlockTypes[p_block]){
 					p_count++;
 					StartCoroutine(ChangeBlockTypeAfterDelay(p_block, (BlockControl.blockTypesEnum)m_initialBlockTypes[p_block], 0.025f*p_count));
 				}
@@ -103,12 +102,12 @@ public class BlocksTypeChanger : DefaultAction {
 			if(m_targetBlocksParent != null)
 				foreach(Transform child in m_targetBlocksParent.transform){
 					GameObject p_childGO = child.gameObject;
-					if(p_childGO.GetComponent<BlockControl>().GetBlockType() != (BlockControl.blockTypesEnum)m_initialBlockTypes[p_childGO]){
+					if(m_initialBlockTypes.ContainsKey(p_childGO) && p_childGO.GetComponent<BlockControl>().GetBlockType() != (BlockControl.blockTypesEnum)m_initialBlockTypes[p_childGO]){
 						p_count++;
 						StartCoroutine(ChangeBlockTypeAfterDelay(p_childGO, (BlockControl.blockTypesEnum)m_initialBlockTypes[p_childGO], 0.025f*p_count));
 					}
 				}
-			else if(m_targetBlock != null && m_targetBlock.GetComponent<BlockControl>().GetBlockType() != (BlockControl.blockTypesEnum)m_initialBlockTypes[m_targetBlock]){
+			else if(m_targetBlock != null && m_initialBlockTypes.ContainsKey(m_targetBlock) && m_targetBlock.GetComponent<BlockControl>().GetBlockType() != (BlockControl.blockTypesEnum)m_initialBlockTypes[m_targetBlock]){
 				StartCoroutine(ChangeBlockTypeAfterDelay(m_targetBlock, (BlockControl.blockTypesEnum)m_initialBlockTypes[m_targetBlock], 0f));
 			}
 		}

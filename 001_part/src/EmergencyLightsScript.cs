@@ -100,9 +100,11 @@ public class EmergencyLightsScript : DefaultAction {
 
 		m_enabled = true;
 		m_starting = true;
+		m_finishing = false;
 	}
 
 	public override void FinishAction () {
+		m_starting = false;
 		m_finishing = true;
 	}
 

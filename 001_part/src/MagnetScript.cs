@@ -17,8 +17,8 @@ public class MagnetScript : DefaultAction {
 	
 	}
 
-	// Update is called once per frame
-	void Update () {
+	// FixedUpdate is called once per physics step, so the pull does not depend on the frame rate
+	void FixedUpdate () {
 		if(m_isEnabled)
 		{
 			Collider[] colliders = Physics.OverlapSphere(transform.position, m_magnetRadius); 

@@ -51,6 +51,9 @@ public class TeleportScript : DefaultAction {
 	}
 
 	public void BallEnteredIn(GameObject p_ball, GameObject p_inObj) {
+		if(!m_enabled)
+			return;
+		
 		// A single cooldown is shared by all balls, not kept per ball.
 		if(Time.time - m_lastTeleportTime >= m_delayBetweenAllowedTeleports) {
 			GameObject exitObj = m_Outs[UnityEngine.Random.Range(0, m_Outs.Count)];

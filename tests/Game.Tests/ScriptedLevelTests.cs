@@ -47,6 +47,30 @@ public class ScriptedLevelTests : HostTest
 	}
 
 	[Fact]
+	public void EmergencyLightsFinishedDuringTheirStartFadeGoOff()
+	{
+		Launch(17);
+		Run("collide Ball Switch", "wait 0.3");
+		Live("EmergencyLights").GetComponent<EmergencyLightsScript>().FinishAction();
+		Run("wait 2.4");
+		Assert.True(Light() > 0.95f && !Live("EmergencyLight1").activeSelf);
+	}
+
+	[Fact]
+	public void TheFanPushesAsHardAtAnyFrameRate()
+	{
+		Launch(17);
+		Run("wait 0.95");
+		Rigidbody block = Live("Block1").rigidbody;
+		float start = block.velocity.z;
+		for (int i = 0; i < 3; i++) Engine.Frame(1 / 30f);
+		float at30 = start - block.velocity.z;
+		start = block.velocity.z;
+		for (int i = 0; i < 9; i++) Engine.Frame(1 / 90f);
+		Assert.InRange((start - block.velocity.z) / at30, 0.8f, 1.25f);
+	}
+
+	[Fact]
 	public void ObstaclesRunFromTheirOwnMessages()
 	{
 		Launch(44);
@@ -102,6 +126,33 @@ public class ScriptedLevelTests : HostTest
 	}
 
 	[Fact]
+	public void AMovedDropperCarriesItsTurnedBlocksTheSameWayInTheWorld()
+	{
+		Launch(12);
+		Run("wait 1.1");
+		GameObject block = Live("DropperBlock2");
+		block.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Vector3 before = block.transform.position;
+		Live("BlocksDropper").transform.position += new Vector3(2, 0, 0);
+		Run("wait 0.1");
+		Assert.Equal(before.x + 2, block.transform.position.x, 3);
+		Assert.Equal(before.z, block.transform.position.z, 3);
+	}
+
+	[Fact]
+	public void TheTypeChangerRestoresTheOtherBlocksWhenOneWasAlreadyConcrete()
+	{
+		Launch(12);
+		Live("ChangerBlock1").GetComponent<BlockControl>().SetBlockType(BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE);
+		Run("collide Ball TriggerBlock", "wait 0.3");
+		Assert.Equal(BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE, Live("ChangerBlock2").GetComponent<BlockControl>().GetBlockType());
+		Run("wait 2");
+		Assert.Equal(BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE, Live("ChangerBlock2").GetComponent<BlockControl>().GetBlockType());
+		Assert.Equal(BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE, Live("ChangerBlock1").GetComponent<BlockControl>().GetBlockType());
+		Assert.DoesNotContain("Exception", Log);
+	}
+
+	[Fact]
 	public void EarthquakeGravityPistonAndMovingObstacle()
 	{
 		Launch(23);
@@ -148,6 +199,10 @@ public class ScriptedLevelTests : HostTest
 	public void ZoneBlowsUpTheSideWallAndTheTeleportSendsTheBallOutAtAnExit()
 	{
 		Launch(38);
+		// The teleport is closed until the zone opens it.
+		Run("trigger Ball TeleportIN");
+		Assert.False(Playing("teleportSound"));
+		Assert.Equal(0, Find("Ball").transform.position.x, 1);
 		Run("trigger Ball TriggerZone", "wait 0.3");
 		GameObject wall = Live("SideWallElement");
 		Assert.False(wall.renderer.enabled || wall.collider.enabled);
