@@ -420,7 +420,9 @@ public class BonusControl : MonoBehaviour {
 						// broken block.
 						p_position.y = 1.11f;
 						GameObject l_instance = null;
-						GameObject l_prefab = null;
+						// A type without a pickup of its own (frog view, magnetic blocks, thunder
+						// strike and the like) falls as the unknown pickup.
+						GameObject l_prefab = m_pickableBonusItem_unknown;
 						if(i==BONUS_TYPE_MULTI_BALL2)
 							l_prefab = m_pickableBonusItem_multi2;
 						else if(i==BONUS_TYPE_MULTI_BALL3)
@@ -463,8 +465,6 @@ public class BonusControl : MonoBehaviour {
 						}
 						else
 						{
-							// l_prefab stays null for types that have no branch above, so only the
-							// mapped types should be made available on a level.
 							l_instance = Instantiate(l_prefab, p_position, l_prefab.transform.rotation) as GameObject;
 							l_instance.GetComponent<BonusPickableControl>().SetBonusType(i);
 						}
@@ -858,6 +858,11 @@ public class BonusControl : MonoBehaviour {
 
 	public void ActivateThunderStrike(bool p_activate)
 	{ 
+		if(!p_activate)
+		{
+			m_thunderStrikesCount = 0;
+			m_thunderStrikesDelay = m_thunderStrikesInitialDelay;
+		}
 	}
 
 	void ActivateWidePad(bool p_activate)

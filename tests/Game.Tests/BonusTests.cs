@@ -125,6 +125,24 @@ public class BonusTests : HostTest
 		Assert.DoesNotContain("Exception", Log);
 	}
 
+	[Fact]
+	public void OnTheDebugLevelATypeWithoutAPickupOfItsOwnFallsAsTheUnknownOne()
+	{
+		Start(Scenes.Gameplay, () => PlayerPrefs.SetInt("m_levelToLoad", 0));
+		Run("wait 3.5");
+		// Level 0 offers every type at 10 per mille, so with one of these at 1000 every roll drops a pickup.
+		foreach (int type in new[] { 5, 8, 10, 14, 18 })
+			for (int i = 0; i < 2; i++)
+			{
+				Bonus.Reset();
+				Bonus.SetBonusAvailableOnLevel(type, 1000);
+				Bonus.SpawnBonusEventually(Vector3.zero);
+				Run("wait 0.1");
+				Assert.Single(Pickups());
+			}
+		Assert.DoesNotContain("Exception", Log);
+	}
+
 	[Theory]
 	[InlineData(4, 20)]
 	[InlineData(5, 3)]
