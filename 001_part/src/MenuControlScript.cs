@@ -441,6 +441,7 @@ public class MenuControlScript : MonoBehaviour {
 					hit.collider.gameObject == m_backFromOptionsMenuButton)
 			{
 				ZoomOutIn(hit.collider.gameObject, 0.25f, 0.2f);
+				LockButtonPress(0.5f);
 			}
 			//END: LARGE BUTTONS
 			
@@ -514,8 +515,11 @@ public class MenuControlScript : MonoBehaviour {
           			// strictly between -0.5 and 0.5, which means within 30 degrees of the x axis.
           			// For example, a drag of (-100, 40) becomes about (-0.93, 0.37) and counts as
           			// a left swipe; a drag of (-40, 100) becomes about (-0.37, 0.93) and is
-          			// ignored. A tap that begins and ends on the same pixel normalises to zero,
-          			// matches neither branch, and so falls through to the button checks.
+          			// ignored. A drag shorter than a tenth of the screen width, such as a tap
+          			// whose finger drifts a pixel or two, is no swipe and falls through to the
+          			// button checks.
+          			if(currentSwipe.magnitude < Screen.width * 0.1f)
+          				return false;
           			currentSwipe.Normalize();
           
           			//swipe left

@@ -416,7 +416,7 @@ public class MenuV2ControlScript : MonoBehaviour
 	/// Swipe polling runs only while the level-select screen is the current state. The other
 	/// screens ignore swipes.
 	/// </summary>
-	void FixedUpdate(){
+	void LateUpdate(){
 		if( m_currentMenuState == menuSubstatesEnum.MENU_SUBSTATE_LEVEL_SELECT_MENU )
 			CheckForSwipes();
 	}
@@ -593,6 +593,9 @@ public class MenuV2ControlScript : MonoBehaviour
 			case menuSubstatesEnum.MENU_SUBSTATE_MORE_MENU:
 				MoreMenu_BackButtonPressed();
 				break;		
+			case menuSubstatesEnum.MENU_SUBSTATE_SHOP_MENU:
+				SetMenuSubstate( menuSubstatesEnum.MENU_SUBSTATE_MAIN_MENU, 0.5f);
+				break;		
 			case menuSubstatesEnum.MENU_SUBSTATE_OPTIONS_MENU:
 				// Inside the options screen, back first closes the reset confirmation if it is
 				// showing, and only leaves the screen otherwise. Active-in-hierarchy of its back
@@ -671,8 +674,9 @@ public class MenuV2ControlScript : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Only the first touch is tracked. The start point is saved on Began, and on Ended the
-	/// displacement is normalized, so only its direction matters and not its length.
+	/// Only the first touch is tracked. The start point is saved on Began, and on Ended a
+	/// displacement of at least a tenth of the screen width is normalized, so past that only its
+	/// direction matters and not its length.
 	/// </summary>
 	void CheckForSwipes(){
 		
@@ -687,6 +691,9 @@ public class MenuV2ControlScript : MonoBehaviour
 			{
 				secondPressPos = new Vector2(t.position.x,t.position.y);
 				currentSwipe = new Vector2(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y);
+				// A drag shorter than a tenth of the screen width is a tap, not a swipe.
+				if(currentSwipe.magnitude < Screen.width * 0.1f)
+					return;
 				currentSwipe.Normalize();
 				
 				//swipe left

@@ -35,6 +35,20 @@ public class LegacyMenuTests : HostTest
 	}
 
 	[Fact]
+	public void AQuickSecondTapIsIgnoredAndATapThatDriftsAPixelStillPresses()
+	{
+		MainMenu();
+		Run("tap playButton", "wait 1.5", "tap levelSelectButton", "tap levelSelectButton", "wait 1.5");
+		Assert.Equal("MENU_SUBSTATE_LEVELSELECT_MENU", Shown("substate"));
+		// The cube turned a half turn once, not twice.
+		Assert.Equal(0, Vector3.Distance(new Vector3(0, 180, 180), Find("mainMenuCubes").transform.eulerAngles), 2);
+
+		Vector2 back = GameHost.ScreenPointOf("backFromLevelSelectMenuButton").Value;
+		Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "swipe {0} {1} {2} {1}", back.x, back.y, back.x + 2), "wait 1.5");
+		Assert.Equal("MENU_SUBSTATE_PLAY_MENU", Shown("substate"));
+	}
+
+	[Fact]
 	public void QualitySliderSetsTheQualityWithoutSavingIt()
 	{
 		MainMenu();

@@ -127,6 +127,26 @@ public class MenuTests : HostTest
 		Assert.Equal(Scenes.Loading, Engine.LoadedScene);
 	}
 
+	[Fact]
+	public void ALevelSelectSwipeTurnsThePageAtAnyFrameRateButADriftingTapDoesNot()
+	{
+		MainMenu();
+		Run("tap mainMenuLevelSelectButton", "wait 1");
+		// At 200 frames a second most frames have no physics step.
+		foreach (Touch touch in new[] { new Touch(0, new Vector2(400, 400), TouchPhase.Began, 1),
+			new Touch(0, new Vector2(100, 400), new Vector2(-300, 0), TouchPhase.Moved, 1), new Touch(0, new Vector2(100, 400), TouchPhase.Ended, 1) })
+		{
+			Input.SetTouches(touch);
+			Engine.Frame(1 / 200f);
+		}
+		Input.SetTouches();
+		Run("wait 1");
+		Assert.Contains("levelMenuButtonA1 (11", Shown("buttons"));
+
+		Run("swipe 240 100 238 100", "wait 1");
+		Assert.Contains("levelMenuButtonA1 (11", Shown("buttons"));
+	}
+
 	[Theory]
 	[InlineData(0, 1, "levelMenuButtonA2 (02 locked")]
 	[InlineData(0, 5, "levelMenuButtonA5 (05 HS")]
