@@ -95,13 +95,14 @@ public class BallControl : MonoBehaviour
 	public static System.Collections.Generic.List<GameObject> s_ballsPool = null;
 
 	/// <summary>
-	/// Static state outlives a scene, so the shared scale, mass, offsets and speeds are cleared
-	/// here for the new level before any ball reads them.
+	/// Static state outlives a scene, so the shared scale, mass, spawn position, offsets and speeds
+	/// are cleared here for the new level before any ball reads them.
 	/// </summary>
 	void OnLevelWasLoaded(int p_level)
 	{
 		s_initialBallScale = Vector3.zero;
 		s_initialBallMass = 0.0f;
+		s_initialBallPosition = Vector3.zero;
 		s_restartBallZTranslate = 0.0f;
 		m_decreaseBouncingAngleX = false;
 		m_increaseBouncingAngleX = false;
@@ -508,8 +509,8 @@ public class BallControl : MonoBehaviour
 		
 		// The desired speed grows every physics step while the ball has any forward or backward
 		// motion. Each step adds a fixed share of the launch speed, so the ball speeds up steadily
-		// during play.
-		if(rigidbody.velocity.z != 0.0f)
+		// during play. The speed is shared, so only the first active ball grows it.
+		if(rigidbody.velocity.z != 0.0f && GetFirstActiveBall() == gameObject)
 		{
 			s_desiredBallVelocityMagnitude = s_desiredBallVelocityMagnitude + s_initialBallVelocityMagnitude * LevelControl.s_ballForceIncreasingFactor;
 		}
@@ -805,7 +806,8 @@ public class BallControl : MonoBehaviour
 				{
 					m_bounceAngleCorrectionModifierZ = m_bounceAngleCorrectionModifierZ + 1;
 					
-					if(backVectorDegree < 0.0f || backVectorDegree > 180.0f)
+					// The angle has no side, so the x velocity picks the push that widens it.
+					if(rigidbody.velocity.x > 0.0f)
 					{
 						m_decreaseBouncingAngleZ = true;
 					}

@@ -176,7 +176,7 @@ public class BlockControl : MonoBehaviour
 		// where N is the initial block count, and each block tests only when the counter equals
 		// its own index. For example, with N = 20 the block with index 5 tests once every 21
 		// frames.
-		if(m_frameCounter == m_blockIndex)	// check every Nth frame only (where N = number of rigid body blocks)
+		if(m_frameCounter == m_blockIndex && Application.isPlaying)	// check every Nth frame only (where N = number of rigid body blocks)
 		{
 			if(IsOutsideGameplayArea())
 			{
@@ -188,8 +188,8 @@ public class BlockControl : MonoBehaviour
 		if(m_frameCounter >= LevelControl.GetNumberOfInitialBlocks())
 			m_frameCounter = -1;
 		
-		// Because of ExecuteInEditMode, the area check above also runs in the editor; the material
-		// timing below runs only in play mode.
+		// Because of ExecuteInEditMode, Update also runs in the editor; the area check above and the
+		// material timing below run only in play mode.
 		if(Application.isPlaying == false)
 			return;
 			

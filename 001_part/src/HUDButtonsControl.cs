@@ -72,7 +72,7 @@ public class HUDButtonsControl : MonoBehaviour
 		}
 		else if ( collider.tag == "hudButtonMultiball_3balls" ) 
 		{ 
-			m_gameplayManager.GetComponent<BonusControl>().SetBonusActive( BonusControl.BONUS_TYPE_INSTANT_CHARGE, true );
+			m_gameplayManager.GetComponent<BonusControl>().SetBonusActive( BonusControl.BONUS_TYPE_MULTI_BALL3, true );
 		}
 		else if ( collider.tag == "hudButtonMultiball_2balls" ) 
 		{ 

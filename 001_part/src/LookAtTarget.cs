@@ -9,14 +9,16 @@ public class LookAtTarget : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// This assigns the same Transform, so the Lerp in Update moves the inspector target itself
-		// toward its own position.
-		m_realTarget = m_target;
+		// An object of its own, which Update eases toward the inspector target.
+		m_realTarget = new GameObject("LookAtSmoothedTarget").transform;
+		m_realTarget.position = m_target.position;
 		m_lookAt = true;
 	}
 	
 	// Update is called once per frame
 	void Update () {
+		if(!m_lookAt)
+			return;
 		// Factor deltaTime * 10 closes about one sixth of the gap per frame at 60 fps.
 		m_realTarget.position = Vector3.Lerp(m_realTarget.position, m_target.position, Time.deltaTime * 10);
 		// Aims the main camera, not this object.
@@ -25,7 +27,6 @@ public class LookAtTarget : MonoBehaviour {
 
 	public void EnableLookAt(bool p_lookAt)
 	{
-		// Stored only; Update does not check it.
 		m_lookAt = p_lookAt;
 	}
 }

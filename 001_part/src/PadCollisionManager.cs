@@ -44,8 +44,8 @@ public class PadCollisionManager : MonoBehaviour {
 	
 	void FixedUpdate()
 	{
-		// World z away from zero eases local z back to 0 over 29 physics steps; the counter never
-		// resets here.
+		// World z away from zero eases local z back to 0 over 29 physics steps; each ball hit
+		// restarts the counter.
 		if(transform.position.z != 0)
 		{
 			m_bounceCounter++;
@@ -68,6 +68,7 @@ public class PadCollisionManager : MonoBehaviour {
 		if(collider.gameObject.tag.Contains("ball"))
 		{
 			GameplayManagerScript.mInstance.BallBouncedWithPad();
+			m_bounceCounter = 0;
 
 			Vector3 dirVector = Vector3.forward;
 

@@ -115,7 +115,7 @@ public class DeveloperToolsTests : HostTest, IDisposable
 		foreach (GameObject go in hidden) go.SetActive(true);
 		Run("touch 240 200 2");
 		BonusControl bonus = Find("GameplayManager").GetComponent<BonusControl>();
-		foreach (string[] b in new[] { new[] { "Multiball_3balls", "INSTANT_CHARGE" }, new[] { "Multiball_2balls", "MULTI_BALL2" },
+		foreach (string[] b in new[] { new[] { "Multiball_3balls", "MULTI_BALL3" }, new[] { "Multiball_2balls", "MULTI_BALL2" },
 			new[] { "HeavyBall", "BIG_BALL" }, new[] { "LightBall", "SMALL_BALL" }, new[] { "WidePad", "WIDE_PAD" },
 			new[] { "FrogView", "FROG_VIEW" }, new[] { "ExplodingBall", "EXPLODING_BALL" }, new[] { "SlowBall", "SLOW_BALL_DONT_USE_ME" },
 			new[] { "FastBall", "FAST_BALL" }, new[] { "DrunkBall", "DRUNK_BALL" }, new[] { "MagneticBlocks", "MAGNETIC_BLOCKS" },

@@ -99,6 +99,22 @@ public class GameplayStartTests : HostTest
 		Transform target = Find("CameraTarget").transform;
 		Run("touch 240 200 2", "wait 1");
 		Assert.True(target.position.z < -1);
+
+		Quaternion aim = Camera.main.transform.rotation;
+		Camera.main.GetComponent<LookAtTarget>().EnableLookAt(false);
+		Run("wait 0.5");
+		Assert.Equal(aim, Camera.main.transform.rotation);
+	}
+
+	[Fact]
+	public void ASceneLoadedAgainPutsTheBallBackAtItsOwnSpawnPoint()
+	{
+		Play(2);
+		Engine.LoadScene(Scenes.Gameplay);
+		Find("Ball").transform.position = new Vector3(0, 0, -5);
+		Run("wait 3.5", "touch 240 200 2", "wait 5");
+		Assert.Equal("4", Shown("text hudLivesLabel"));
+		Assert.Equal(-5, Find("Ball").transform.position.z, 2);
 	}
 
 	[Fact]
