@@ -44,13 +44,14 @@ public class IntroController : MonoBehaviour {
 		
 		m_disableInitialFadeCounter++;
 		
-		// After two seconds this is true on every later frame, so a fade and a scene-switch
-		// coroutine start each frame until the level loads.
+		// After two seconds the fade and the scene-switch coroutine start once; Update then stops,
+		// while the coroutine runs on.
 		if (Time.time - m_initTime > 2)
 		{
 			iTween.CameraFadeTo(1, 1);
 			
 			StartCoroutine(SwitchSceneAfterDelay());
+			enabled = false;
 		}
 	}
 	

@@ -90,7 +90,7 @@ public class LocalizationScript : MonoBehaviour {
             GetTexts();
 
         }
-        else {
+        else if (instance != this) {
             // Self-destruct if there is already an instance of this singleton
             Destroy(gameObject);
         }
@@ -102,11 +102,11 @@ public class LocalizationScript : MonoBehaviour {
     /// all of the other scripts
     /// </summary>
     public static LocalizationScript Instance {
-        // Returns the instance set in OnEnable; callers depend on a LocalizationScript already
-        // being enabled in a scene.
+        // Returns the instance set in OnEnable; before the scene's LocalizationScript has been
+        // enabled, it is set up here first.
         get {
             if (instance == null) {
-                new LocalizationScript();
+                (FindObjectOfType(typeof(LocalizationScript)) as LocalizationScript).OnEnable();
             }
             return instance;
         }
@@ -142,8 +142,9 @@ public class LocalizationScript : MonoBehaviour {
 			textsPortuguese = new Dictionary<string, string>();
 		}
 
-		// Declared outside the loop, so a text element lacking an ENGLISH or target-language child
-		// reuses the previous element's value.
+		// Declared outside the loop, so a text element lacking an ENGLISH child reuses the previous
+		// element's key; the translation is cleared for each element, and one lacking the
+		// target-language child is left out, so its English text is shown.
 		string textEnglish = null;
 		string textForeighLanguage = null;
 
@@ -156,6 +157,7 @@ public class LocalizationScript : MonoBehaviour {
 
 		foreach (XmlNode node in textNodes) {
 			XmlNodeList nodeItems = node.ChildNodes;
+			textForeighLanguage = null;
 
 			if (selectedLanguage == Language.FRENCH) {
 				foreach (XmlNode nodenodeItem in nodeItems) {
@@ -168,7 +170,7 @@ public class LocalizationScript : MonoBehaviour {
 				}
 
 				// Duplicate English keys keep the first translation; later ones are skipped.
-				if (!textsFrench.ContainsKey(textEnglish)) {
+				if (textForeighLanguage != null && !textsFrench.ContainsKey(textEnglish)) {
 					textsFrench.Add(textEnglish, textForeighLanguage);
 				}
 			}
@@ -182,7 +184,7 @@ public class LocalizationScript : MonoBehaviour {
 					}
 				}
 
-				if (!textsItalian.ContainsKey(textEnglish)) {
+				if (textForeighLanguage != null && !textsItalian.ContainsKey(textEnglish)) {
 					textsItalian.Add(textEnglish, textForeighLanguage);
 				}
 			}
@@ -196,7 +198,7 @@ public class LocalizationScript : MonoBehaviour {
 					}
 				}
 
-				if (!textsGerman.ContainsKey(textEnglish)) {
+				if (textForeighLanguage != null && !textsGerman.ContainsKey(textEnglish)) {
 					textsGerman.Add(textEnglish, textForeighLanguage);
 				}
 			}
@@ -210,7 +212,7 @@ public class LocalizationScript : MonoBehaviour {
 					}
 				}
 
-				if (!textsSpanish.ContainsKey(textEnglish)) {
+				if (textForeighLanguage != null && !textsSpanish.ContainsKey(textEnglish)) {
 					textsSpanish.Add(textEnglish, textForeighLanguage);
 				}
 			}
@@ -224,7 +226,7 @@ public class LocalizationScript : MonoBehaviour {
 					}
 				}
 
-				if (!textsDutch.ContainsKey(textEnglish)) {
+				if (textForeighLanguage != null && !textsDutch.ContainsKey(textEnglish)) {
 					textsDutch.Add(textEnglish, textForeighLanguage);
 				}
 			}
@@ -238,7 +240,7 @@ public class LocalizationScript : MonoBehaviour {
 					}
 				}
 
-				if (!textsTurkish.ContainsKey(textEnglish)) {
+				if (textForeighLanguage != null && !textsTurkish.ContainsKey(textEnglish)) {
 					textsTurkish.Add(textEnglish, textForeighLanguage);
 				}
 			}
@@ -252,7 +254,7 @@ public class LocalizationScript : MonoBehaviour {
 					}
 				}
 
-				if (!textsPortuguese.ContainsKey(textEnglish)) {
+				if (textForeighLanguage != null && !textsPortuguese.ContainsKey(textEnglish)) {
 					textsPortuguese.Add(textEnglish, textForeighLanguage);
 				}
 			}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Hides this object when the selected language is not English
+/// Hides this object, when its flag is set, while the selected language is not English
 /// </summary>
 public class LocalizeSprite : MonoBehaviour {
 	
@@ -15,7 +15,7 @@ public class LocalizeSprite : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Runs in Start so LocalizationScript has picked its language in OnEnable first.
-		if (LocalizationScript.Instance.GetLanguage () != LocalizationScript.Language.ENGLISH) {
+		if (m_disableOnOtherThanEnglish && LocalizationScript.Instance.GetLanguage () != LocalizationScript.Language.ENGLISH) {
 			gameObject.SetActive(false);
 		}
 	}

@@ -92,7 +92,7 @@ public class ObjectShake : MonoBehaviour {
 				if(m_bounceCounter < 50)
 				{
 					Vector3 t_dirVector =  transform.position - m_positionBeforeBounce;
-					m_positionTarget = m_positionBeforeBounce + t_dirVector;
+					m_positionTarget = transform.position - t_dirVector;
 
 					// Only x and z are blended; y stays as is.
 					transform.position = new Vector3(

@@ -91,6 +91,33 @@ public class StartupTests : HostTest
 	}
 
 	[Fact]
+	public void ASpriteKeptForEveryLanguageStaysInFrench()
+	{
+		Application.systemLanguage = SystemLanguage.French;
+		Start();
+		Find("EnglishTitle").GetComponent<LocalizeSprite>().m_disableOnOtherThanEnglish = false;
+		m_host.Frame();
+		Assert.True(Find("EnglishTitle").activeSelf);
+	}
+
+	[Fact]
+	public void ALabelWokenBeforeTheLocalizationIsTranslatedAndAMissingTranslationStaysEnglish()
+	{
+		Application.systemLanguage = SystemLanguage.French;
+		Engine.RegisterScene("LabelFirst", () =>
+		{
+			GameObject label = new GameObject("Label");
+			label.AddComponent<tk2dTextMesh>().text = "Play";
+			label.AddComponent<LocalizeLabel>();
+			new GameObject("Localization").AddComponent<LocalizationScript>().generalTextsXmlFile =
+				new TextAsset("<texts><text><ENGLISH>Play</ENGLISH><FRENCH>Jouer</FRENCH></text><text><ENGLISH>Back</ENGLISH></text></texts>");
+		});
+		Engine.LoadScene("LabelFirst");
+		Assert.Equal("Jouer", Find("Label").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal("Back", LocalizationScript.Instance.GetLocalizedText("Back"));
+	}
+
+	[Fact]
 	public void SignInIsTriedSilentlyOnceThenVisiblyAtMostThreeTimes()
 	{
 		Start().Frame();
