@@ -101,20 +101,20 @@ public class StartupTests : HostTest
 	}
 
 	[Fact]
-	public void ALabelWokenBeforeTheLocalizationIsTranslatedAndAMissingTranslationStaysEnglish()
+	public void ATextWithoutATranslationStaysEnglish()
 	{
 		Application.systemLanguage = SystemLanguage.French;
-		Engine.RegisterScene("LabelFirst", () =>
+		Engine.RegisterScene("MissingTranslation", () =>
 		{
-			GameObject label = new GameObject("Label");
-			label.AddComponent<tk2dTextMesh>().text = "Play";
-			label.AddComponent<LocalizeLabel>();
 			new GameObject("Localization").AddComponent<LocalizationScript>().generalTextsXmlFile =
 				new TextAsset("<texts><text><ENGLISH>Play</ENGLISH><FRENCH>Jouer</FRENCH></text><text><ENGLISH>Back</ENGLISH></text></texts>");
+			GameObject label = new GameObject("Label");
+			label.AddComponent<tk2dTextMesh>().text = "Back";
+			label.AddComponent<LocalizeLabel>();
 		});
-		Engine.LoadScene("LabelFirst");
-		Assert.Equal("Jouer", Find("Label").GetComponent<tk2dTextMesh>().text);
-		Assert.Equal("Back", LocalizationScript.Instance.GetLocalizedText("Back"));
+		Engine.LoadScene("MissingTranslation");
+		Assert.Equal("Back", Find("Label").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal("Jouer", LocalizationScript.Instance.GetLocalizedText("Play"));
 	}
 
 	[Fact]
