@@ -963,7 +963,7 @@ public class MenuV2ControlScript : MonoBehaviour
 			Hashtable ht = new Hashtable();
 			ht.Add("amount", 0f);
 			ht.Add("time", 2f);
-			ht.Add("delay", (float)0f);
+			ht.Add("delay", 0f);
 			ht.Add("easetype", iTween.EaseType.linear);
 			iTween.CameraFadeTo(ht);
 		}
@@ -1287,7 +1287,7 @@ public class MenuV2ControlScript : MonoBehaviour
 		Hashtable ht = new Hashtable();
 		ht.Add("amount", 1f);
 		ht.Add("time", 0.5f);
-		ht.Add("delay", (float)0f);
+		ht.Add("delay", 0f);
 		ht.Add("easetype", iTween.EaseType.linear);
 		iTween.CameraFadeTo(ht);
 		

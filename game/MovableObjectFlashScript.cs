@@ -54,7 +54,7 @@ public class MovableObjectFlashScript : MonoBehaviour {
 				float targetColorChange = temp_velocity * m_lightnessMultipler;
 				if(targetColorChange >= 196) targetColorChange = 196;
 				Hashtable tempArgs = new Hashtable();
-				tempArgs.Add("alpha", (float)targetColorChange/255); 
+				tempArgs.Add("alpha", targetColorChange/255); 
 				tempArgs.Add("time", 1.0f);
 										
 				iTween.FadeUpdate(this.gameObject, tempArgs);
@@ -73,7 +73,7 @@ public class MovableObjectFlashScript : MonoBehaviour {
 				float targetColorChange = temp_velocity * m_lightnessMultipler * 8;
 				if(targetColorChange >= 196) targetColorChange = 196;
 				Hashtable tempArgs = new Hashtable();
-				tempArgs.Add("alpha", (float)targetColorChange/255); 
+				tempArgs.Add("alpha", targetColorChange/255); 
 				tempArgs.Add("time", 1.0f);
 										
 				iTween.FadeUpdate(this.gameObject, tempArgs);
@@ -94,7 +94,7 @@ public class MovableObjectFlashScript : MonoBehaviour {
 				float targetColorChange = temp_velocity * m_lightnessMultipler;
 				if(targetColorChange >= 196) targetColorChange = 196;
 				Hashtable tempArgs = new Hashtable();
-				tempArgs.Add("alpha", (float)targetColorChange/255); 
+				tempArgs.Add("alpha", targetColorChange/255); 
 				tempArgs.Add("time", 1.0f);
 										
 				iTween.FadeUpdate(this.gameObject, tempArgs);
@@ -110,7 +110,7 @@ public class MovableObjectFlashScript : MonoBehaviour {
 				float targetColorChange = temp_velocity * m_lightnessMultipler * 8;
 				if(targetColorChange >= 196) targetColorChange = 196;
 				Hashtable tempArgs = new Hashtable();
-				tempArgs.Add("alpha", (float)targetColorChange/255); 
+				tempArgs.Add("alpha", targetColorChange/255); 
 				tempArgs.Add("time", 1.0f);
 										
 				iTween.FadeUpdate(this.gameObject, tempArgs);
@@ -126,7 +126,7 @@ public class MovableObjectFlashScript : MonoBehaviour {
 			if(renderer.material.color.a != 0)
 			{
 				Hashtable tempArgs = new Hashtable();
-				tempArgs.Add("alpha", (float)0); 
+				tempArgs.Add("alpha", 0f); 
 				tempArgs.Add("time", 3.0f);
 										
 				iTween.FadeUpdate(this.gameObject, tempArgs);
