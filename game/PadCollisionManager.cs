@@ -121,8 +121,8 @@ public class PadCollisionManager : MonoBehaviour {
 			
 			// Saves the pad position so the 0.1 s tween returns it after the 0.2 forward kick.
 			Vector3 tempPos = transform.localPosition;
-			Vector3 tempRot = Vector3.forward;
-			tempRot *= 0.2f;
+			Vector3 tempOffset = Vector3.forward;
+			tempOffset *= 0.2f;
 			
  
 			// Charge state is checked both before and after the kick; the second check also clears
@@ -131,7 +131,7 @@ public class PadCollisionManager : MonoBehaviour {
 			{
 				collider.gameObject.GetComponent<BallControl>().StartInstantChargeAction();
 			}
-			transform.Translate(tempRot);
+			transform.Translate(tempOffset);
 			
 			Hashtable tempMoveData = new Hashtable();
 			tempMoveData.Add("position", tempPos); tempMoveData.Add("time", 0.1f);

@@ -17,9 +17,9 @@ public class TeleportBlocksScript : MonoBehaviour {
 	void Start () {
 		m_InOuts = new List<GameObject>();
 		
-		foreach(Transform transform in gameObject.transform) {
-			transform.gameObject.AddComponent<TeleportBlocksInScript>();
-			m_InOuts.Add(transform.gameObject);
+		foreach(Transform child in gameObject.transform) {
+			child.gameObject.AddComponent<TeleportBlocksInScript>();
+			m_InOuts.Add(child.gameObject);
 		}
 		
 		m_lastTeleportTimes = new Hashtable();

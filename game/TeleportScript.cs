@@ -20,19 +20,19 @@ public class TeleportScript : DefaultAction {
 		
 		// Inactive children are skipped. In both-direction mode every child is entry and exit;
 		// otherwise "IN" or "OUT" in the name picks the role.
-		foreach(Transform transform in gameObject.transform) {
-			if(transform.gameObject.activeInHierarchy) {
+		foreach(Transform child in gameObject.transform) {
+			if(child.gameObject.activeInHierarchy) {
 				if(m_bothDirectionTeleport) {
-					transform.gameObject.AddComponent<TeleportInScript>();
-					m_Ins.Add (transform.gameObject);
-					m_Outs.Add (transform.gameObject);	
+					child.gameObject.AddComponent<TeleportInScript>();
+					m_Ins.Add (child.gameObject);
+					m_Outs.Add (child.gameObject);	
 				}
-				else if(transform.name.Contains("IN")) {
-					transform.gameObject.AddComponent<TeleportInScript>();
-					m_Ins.Add (transform.gameObject);
+				else if(child.name.Contains("IN")) {
+					child.gameObject.AddComponent<TeleportInScript>();
+					m_Ins.Add (child.gameObject);
 				}
-				else if(transform.name.Contains("OUT")) {
-					m_Outs.Add (transform.gameObject);	
+				else if(child.name.Contains("OUT")) {
+					m_Outs.Add (child.gameObject);	
 				}
 			}
 		}
