@@ -160,12 +160,12 @@ public class LocalizationScript : MonoBehaviour {
 			textForeighLanguage = null;
 
 			if (selectedLanguage == Language.FRENCH) {
-				foreach (XmlNode nodenodeItem in nodeItems) {
-					if (nodenodeItem.Name == "ENGLISH") {
-						textEnglish = nodenodeItem.InnerText;
+				foreach (XmlNode nodeItem in nodeItems) {
+					if (nodeItem.Name == "ENGLISH") {
+						textEnglish = nodeItem.InnerText;
 					}
-					if (nodenodeItem.Name == "FRENCH") {
-						textForeighLanguage = nodenodeItem.InnerText;
+					if (nodeItem.Name == "FRENCH") {
+						textForeighLanguage = nodeItem.InnerText;
 					}
 				}
 
@@ -175,12 +175,12 @@ public class LocalizationScript : MonoBehaviour {
 				}
 			}
 			else if (selectedLanguage == Language.ITALIAN) {
-				foreach (XmlNode nodenodeItem in nodeItems) {
-					if (nodenodeItem.Name == "ENGLISH") {
-						textEnglish = nodenodeItem.InnerText;
+				foreach (XmlNode nodeItem in nodeItems) {
+					if (nodeItem.Name == "ENGLISH") {
+						textEnglish = nodeItem.InnerText;
 					}
-					if (nodenodeItem.Name == "ITALIAN") {
-						textForeighLanguage = nodenodeItem.InnerText;
+					if (nodeItem.Name == "ITALIAN") {
+						textForeighLanguage = nodeItem.InnerText;
 					}
 				}
 
@@ -189,12 +189,12 @@ public class LocalizationScript : MonoBehaviour {
 				}
 			}
 			else if (selectedLanguage == Language.GERMAN) {
-				foreach (XmlNode nodenodeItem in nodeItems) {
-					if (nodenodeItem.Name == "ENGLISH") {
-						textEnglish = nodenodeItem.InnerText;
+				foreach (XmlNode nodeItem in nodeItems) {
+					if (nodeItem.Name == "ENGLISH") {
+						textEnglish = nodeItem.InnerText;
 					}
-					if (nodenodeItem.Name == "GERMAN") {
-						textForeighLanguage = nodenodeItem.InnerText;
+					if (nodeItem.Name == "GERMAN") {
+						textForeighLanguage = nodeItem.InnerText;
 					}
 				}
 
@@ -203,12 +203,12 @@ public class LocalizationScript : MonoBehaviour {
 				}
 			}
 			else if (selectedLanguage == Language.SPANISH) {
-				foreach (XmlNode nodenodeItem in nodeItems) {
-					if (nodenodeItem.Name == "ENGLISH") {
-						textEnglish = nodenodeItem.InnerText;
+				foreach (XmlNode nodeItem in nodeItems) {
+					if (nodeItem.Name == "ENGLISH") {
+						textEnglish = nodeItem.InnerText;
 					}
-					if (nodenodeItem.Name == "SPANISH") {
-						textForeighLanguage = nodenodeItem.InnerText;
+					if (nodeItem.Name == "SPANISH") {
+						textForeighLanguage = nodeItem.InnerText;
 					}
 				}
 
@@ -217,12 +217,12 @@ public class LocalizationScript : MonoBehaviour {
 				}
 			}
 			else if (selectedLanguage == Language.DUTCH) {
-				foreach (XmlNode nodenodeItem in nodeItems) {
-					if (nodenodeItem.Name == "ENGLISH") {
-						textEnglish = nodenodeItem.InnerText;
+				foreach (XmlNode nodeItem in nodeItems) {
+					if (nodeItem.Name == "ENGLISH") {
+						textEnglish = nodeItem.InnerText;
 					}
-					if (nodenodeItem.Name == "DUTCH") {
-						textForeighLanguage = nodenodeItem.InnerText;
+					if (nodeItem.Name == "DUTCH") {
+						textForeighLanguage = nodeItem.InnerText;
 					}
 				}
 
@@ -231,12 +231,12 @@ public class LocalizationScript : MonoBehaviour {
 				}
 			}
 			else if (selectedLanguage == Language.TURKISH) {
-				foreach (XmlNode nodenodeItem in nodeItems) {
-					if (nodenodeItem.Name == "ENGLISH") {
-						textEnglish = nodenodeItem.InnerText;
+				foreach (XmlNode nodeItem in nodeItems) {
+					if (nodeItem.Name == "ENGLISH") {
+						textEnglish = nodeItem.InnerText;
 					}
-					if (nodenodeItem.Name == "TURKISH") {
-						textForeighLanguage = nodenodeItem.InnerText;
+					if (nodeItem.Name == "TURKISH") {
+						textForeighLanguage = nodeItem.InnerText;
 					}
 				}
 
@@ -245,12 +245,12 @@ public class LocalizationScript : MonoBehaviour {
 				}
 			}
 			else if (selectedLanguage == Language.PORTUGUESE) {
-				foreach (XmlNode nodenodeItem in nodeItems) {
-					if (nodenodeItem.Name == "ENGLISH") {
-						textEnglish = nodenodeItem.InnerText;
+				foreach (XmlNode nodeItem in nodeItems) {
+					if (nodeItem.Name == "ENGLISH") {
+						textEnglish = nodeItem.InnerText;
 					}
-					if (nodenodeItem.Name == "PORTUGUESE") {
-						textForeighLanguage = nodenodeItem.InnerText;
+					if (nodeItem.Name == "PORTUGUESE") {
+						textForeighLanguage = nodeItem.InnerText;
 					}
 				}
 
