@@ -546,7 +546,6 @@ public class BonusControl : MonoBehaviour {
 		GameObject l_additionalBall = Instantiate(l_ball, l_ball.transform.position, Quaternion.identity) as GameObject;
 
 		// The clones are offset sideways from the original along the direction of travel.
-		// 0.01745329251 is pi/180, converting degrees to radians.
 		float l_direction = Vector3.Angle(Vector3.left, l_ball.rigidbody.velocity);
 
 		
@@ -554,9 +553,9 @@ public class BonusControl : MonoBehaviour {
 		if(numberOfBalls==2)
 		{
 			if(l_ball.rigidbody.velocity.z>0)
-				l_additionalBall.transform.Translate(Mathf.Sin(0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*0.55f, 0.0f, Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*0.50f);
+				l_additionalBall.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*0.55f, 0.0f, Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*0.50f);
 			else
-				l_additionalBall.transform.Translate(Mathf.Sin(-0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*0.55f, 0.0f, Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*0.50f);
+				l_additionalBall.transform.Translate(Mathf.Sin(-Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*0.55f, 0.0f, Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*0.50f);
 			
 			
 			// Each clone is pushed by the original's velocity rotated ±7.5° about y, so the pair
@@ -573,9 +572,9 @@ public class BonusControl : MonoBehaviour {
 			l_direction = Vector3.Angle(Vector3.left, l_ball.rigidbody.velocity);
 
 			if(l_ball.rigidbody.velocity.z>0)
-				l_additionalBall2.transform.Translate(Mathf.Sin(-0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*0.55f, 0.0f, -Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*0.5f);
+				l_additionalBall2.transform.Translate(Mathf.Sin(-Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*0.55f, 0.0f, -Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*0.5f);
 			else
-				l_additionalBall2.transform.Translate(Mathf.Sin(0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*0.55f, 0.0f, -Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*0.5f);
+				l_additionalBall2.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*0.55f, 0.0f, -Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*0.5f);
 			
 			
 			l_additionalBall2.rigidbody.AddForce(Quaternion.Euler(0,-7.5f,0)*l_ball.rigidbody.velocity);
@@ -595,9 +594,9 @@ public class BonusControl : MonoBehaviour {
 		if(numberOfBalls==3)
 		{
 			if(l_ball.rigidbody.velocity.z>0)
-				l_additionalBall.transform.Translate(Mathf.Sin(0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*1.1f);
+				l_additionalBall.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*1.1f);
 			else
-				l_additionalBall.transform.Translate(Mathf.Sin(-0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*1.1f);
+				l_additionalBall.transform.Translate(Mathf.Sin(-Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*1.1f);
 			
 			l_additionalBall.rigidbody.AddForce(Quaternion.Euler(0,15f,0)*l_ball.rigidbody.velocity);
 			l_additionalBall.rigidbody.angularVelocity = l_ball.rigidbody.angularVelocity;
@@ -611,9 +610,9 @@ public class BonusControl : MonoBehaviour {
 			l_direction = Vector3.Angle(Vector3.left, l_ball.rigidbody.velocity);
 			
 			if(l_ball.rigidbody.velocity.z>0)
-				l_additionalBall2.transform.Translate(Mathf.Sin(-0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, -Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*1.1f);
+				l_additionalBall2.transform.Translate(Mathf.Sin(-Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, -Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*1.1f);
 			else
-				l_additionalBall2.transform.Translate(Mathf.Sin(0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, -Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*1.1f);
+				l_additionalBall2.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, -Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*1.1f);
 			
 			
 			l_additionalBall2.rigidbody.AddForce(Quaternion.Euler(0,-15f,0)*l_ball.rigidbody.velocity);
@@ -630,9 +629,9 @@ public class BonusControl : MonoBehaviour {
 		else if(numberOfBalls==5)
 		{
 			if(l_ball.rigidbody.velocity.z>0)
-				l_additionalBall.transform.Translate(Mathf.Sin(0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*1.1f);
+				l_additionalBall.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*1.1f);
 			else
-				l_additionalBall.transform.Translate(Mathf.Sin(-0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*1.1f);
+				l_additionalBall.transform.Translate(Mathf.Sin(-Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*1.1f);
 			
 			l_additionalBall.rigidbody.AddForce(Quaternion.Euler(0,15f,0)*l_ball.rigidbody.velocity);
 			l_additionalBall.rigidbody.angularVelocity = l_ball.rigidbody.angularVelocity;
@@ -646,9 +645,9 @@ public class BonusControl : MonoBehaviour {
 			l_direction = Vector3.Angle(Vector3.left, l_ball.rigidbody.velocity);
 			
 			if(l_ball.rigidbody.velocity.z>0)
-				l_additionalBall2.transform.Translate(Mathf.Sin(-0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, -Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*1.1f);
+				l_additionalBall2.transform.Translate(Mathf.Sin(-Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, -Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*1.1f);
 			else
-				l_additionalBall2.transform.Translate(Mathf.Sin(0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, -Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*1.1f);
+				l_additionalBall2.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*1.1f, 0.0f, -Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*1.1f);
 			
 			
 			l_additionalBall2.rigidbody.AddForce(Quaternion.Euler(0,-15f,0)*l_ball.rigidbody.velocity);
@@ -664,9 +663,9 @@ public class BonusControl : MonoBehaviour {
 			l_direction = Vector3.Angle(Vector3.left, l_ball.rigidbody.velocity);
 			
 			if(l_ball.rigidbody.velocity.z>0)
-				l_additionalBall3.transform.Translate(Mathf.Sin(0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*2.2f, 0.0f, Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*2.2f);
+				l_additionalBall3.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*2.2f, 0.0f, Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*2.2f);
 			else
-				l_additionalBall3.transform.Translate(Mathf.Sin(-0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*2.2f, 0.0f, Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*2.2f);
+				l_additionalBall3.transform.Translate(Mathf.Sin(-Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*2.2f, 0.0f, Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*2.2f);
 			
 			l_additionalBall3.rigidbody.AddForce(Quaternion.Euler(0,30f,0)*l_ball.rigidbody.velocity);
 			l_additionalBall3.rigidbody.angularVelocity = l_ball.rigidbody.angularVelocity;
@@ -680,9 +679,9 @@ public class BonusControl : MonoBehaviour {
 			l_direction = Vector3.Angle(Vector3.left, l_ball.rigidbody.velocity);
 			
 			if(l_ball.rigidbody.velocity.z>0)
-				l_additionalBall4.transform.Translate(Mathf.Sin(-0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*2.2f, 0.0f, -Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*2.2f);
+				l_additionalBall4.transform.Translate(Mathf.Sin(-Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*2.2f, 0.0f, -Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*2.2f);
 			else
-				l_additionalBall4.transform.Translate(Mathf.Sin(0.01745329251f*l_direction)*l_ball.collider.bounds.size.x*2.2f, 0.0f, -Mathf.Cos(0.01745329251f*l_direction)*l_ball.collider.bounds.size.z*2.2f);
+				l_additionalBall4.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.x*2.2f, 0.0f, -Mathf.Cos(Mathf.Deg2Rad*l_direction)*l_ball.collider.bounds.size.z*2.2f);
 			
 			
 			l_additionalBall4.rigidbody.AddForce(Quaternion.Euler(0,-30f,0)*l_ball.rigidbody.velocity);
