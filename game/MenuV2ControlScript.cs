@@ -780,10 +780,10 @@ public class MenuV2ControlScript : MonoBehaviour
 			
 			// Tints all four floor pieces to the same RGB (168, 186, 196) out of 255 over 1s, the
 			// main-menu floor colour after the intro.
-			iTween.ColorTo( p_floor1, new Color((float)168/255,(float)186/255,(float)196/255), (float)1);
-			iTween.ColorTo( p_floor2, new Color((float)168/255,(float)186/255,(float)196/255), (float)1);
-			iTween.ColorTo( p_floor1B, new Color((float)168/255,(float)186/255,(float)196/255), (float)1);
-			iTween.ColorTo( p_floor2B, new Color((float)168/255,(float)186/255,(float)196/255), (float)1);
+			iTween.ColorTo( p_floor1, new Color((float)168/255,(float)186/255,(float)196/255), 1f);
+			iTween.ColorTo( p_floor2, new Color((float)168/255,(float)186/255,(float)196/255), 1f);
+			iTween.ColorTo( p_floor1B, new Color((float)168/255,(float)186/255,(float)196/255), 1f);
+			iTween.ColorTo( p_floor2B, new Color((float)168/255,(float)186/255,(float)196/255), 1f);
 		}
 		if(m_currentMenuState == menuSubstatesEnum.MENU_SUBSTATE_MAIN_MENU)
 		{
